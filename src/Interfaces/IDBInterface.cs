@@ -1,0 +1,8 @@
+namespace ObriVan.Interfaces {
+    public interface IDBInterface {
+        /// <summary>
+        /// Returns a string rather than an open connection.
+        /// </summary>
+        string CreateConnection();
+    }
+}
