@@ -160,6 +160,15 @@ namespace ObriVan.Constants {
 
         public enum ReadWriteStatus { READ, WRITE, SETTING, QUICK_CROSS, FIELDLUMINAIRES };
 
+        /// <summary>
+        /// The driver list mode stored in SettingsClass row 1: Default, All or Custom drivers.
+        /// </summary>
+        public enum DriverOptionsModeType { NormalDriverMode, PreferedDriverMode, CustomDriverMode };
+
+        public enum ProductDisplayStatusEnum { Nomal_Display = 2 };
+
+        public enum DimmerIdEnum { Preffered = 1 };
+
         static ObservableCollection<string> PercentageList = new ObservableCollection<string>();
 
 

@@ -1,16 +1,12 @@
 namespace ObriVan.View {
     using System.Linq;
     using Plugin.InputKit.Shared.Controls;
-    using Rg.Plugins.Popup.Extensions;
-    using SkorPinCode.Pages;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     using Plugin.SimpleAudioPlayer;
-    using ObriVan.Common;
     using ObriVan.ViewModel;
     using ObriVan.Model;
     using ObriVan.Services;
-    using static ObriVan.View.MasterPage;
     using ObriVan.Resources;
 
     public partial class QuickCrossResultPage : ContentPage {
@@ -112,17 +108,14 @@ namespace ObriVan.View {
             resultsStack.HorizontalOptions = LayoutOptions.CenterAndExpand;
             resultsStack.VerticalOptions = LayoutOptions.FillAndExpand;
 
-            listview = new ListView(ListViewCachingStrategy.RecycleElementAndDataTemplate);
+            var listview = new ListView(ListViewCachingStrategy.RecycleElementAndDataTemplate);
             listview.StyleId = "listview";
             listview.SetBinding(VisualElement.IsVisibleProperty, new Binding("isListViewVisible", BindingMode.TwoWay));
             listview.Margin = new Thickness(5d, 20d, 5d, 20d);
             listview.SetBinding(ListView.ItemsSourceProperty, new Binding("QuickCrossResultList", BindingMode.TwoWay));
             listview.HasUnevenRows = true;
             listview.SeparatorColor = Color.LightGray;
-            var itemTemplateLoader = new ResultItemTemplateLoader();
-            itemTemplateLoader.root = this;
-            var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
-            itemTemplateLoader.parentValues = new object[] { itemTemplate, listview, resultsStack, resultsGrid, rootLayout, this };
+            var itemTemplate = new DataTemplate(LoadDataTemplate);
             listview.ItemTemplate = itemTemplate;
             resultsStack.Children.Add(listview);
 

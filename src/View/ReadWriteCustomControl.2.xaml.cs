@@ -11,6 +11,12 @@ namespace ObriVan.View
         /// back to the source.
         /// </summary>
         public static readonly BindableProperty FrameBorderColorProperty =
-            BindableProperty.Create(nameof(FrameBorderColor), typeof(Color), typeof(SliderDropdownView), Color.Black, BindingMode.TwoWay);
+            BindableProperty.Create(nameof(FrameBorderColor), typeof(Color), typeof(ReadWriteCustomControl), Color.Black, BindingMode.TwoWay);
+
+        public Color FrameBorderColor
+        {
+            get { return (Color)GetValue(FrameBorderColorProperty); }
+            set { SetValue(FrameBorderColorProperty, value); }
+        }
     }
 }

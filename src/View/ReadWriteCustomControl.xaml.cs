@@ -4,8 +4,6 @@ using ObriVan.Custom_Controls;
 using ObriVan.Effects;
 using ObriVan.Model;
 using ObriVan.Resources;
-using ObriVan.View.popup;
-using ObriVan.View.popup.popup;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -19,6 +17,15 @@ namespace ObriVan.View
         Boolean SubTitleVisible = true;
         Boolean IsDriverListVisible = true;
         Boolean InputDimmingVisible = true;
+
+        SectionHeaderView HeaderLabel, SubTitle2;
+        Label InputdimmingSubTitle, SubTitle1;
+        CustomEntry OutputCurrentEntry;
+
+        public ReadWriteCustomControl()
+        {
+            InitializeComponent();
+        }
 
         #region "Static Resources"
 
@@ -45,8 +52,8 @@ namespace ObriVan.View
         /// <summary>
         /// An unset value reads back as the localized resource text rather than null.
         /// </summary>
-        private static readonly BindableProperty label1TextProperty = BindableProperty.Create(propertyName: nameof(SubTitle1), returnType: typeof(string), declaringType: typeof(ReadWriteCustomControl), returnDefaultValueIfUnsetOrInvalid: true, defaultValue: AppResources.OUTPUT_CURRENT);
-        private static readonly BindableProperty label2TextProperty = BindableProperty.Create(propertyName: nameof(SubTitle2), returnType: typeof(string), declaringType: typeof(ReadWriteCustomControl), returnDefaultValueIfUnsetOrInvalid: true, defaultValue: AppResources.DIMMING);
+        private static readonly BindableProperty label1TextProperty = BindableProperty.Create(propertyName: nameof(SubTitle1), returnType: typeof(string), declaringType: typeof(ReadWriteCustomControl), defaultValue: AppResources.OUTPUT_CURRENT);
+        private static readonly BindableProperty label2TextProperty = BindableProperty.Create(propertyName: nameof(SubTitle2), returnType: typeof(string), declaringType: typeof(ReadWriteCustomControl), defaultValue: AppResources.DIMMING);
 
         #endregion
 
@@ -97,7 +104,7 @@ namespace ObriVan.View
             }
         }
 
-        public Color Color
+        public Color BorderColor
         {
             set
             {
@@ -183,10 +190,10 @@ namespace ObriVan.View
             dimmingLevelGrid.Children.Add(dimmingLevelDropDown);
 
             var outputLayout = new StackLayout();
-            outputLayout.Children.Add(CreateCaptionLabel(AppResources.OUTPUT_CURRENT, new Thickness(0)));
+            outputLayout.Children.Add(SubTitle1 = CreateCaptionLabel(AppResources.OUTPUT_CURRENT, new Thickness(0)));
             outputLayout.Children.Add(OutputCurrentEntry);
             outputLayout.Children.Add(outputCurrentErrorLabel);
-            outputLayout.Children.Add(CreateCaptionLabel(AppResources.DIMMING_LEVEL, new Thickness(0, 20, 0, 5)));
+            outputLayout.Children.Add(InputdimmingSubTitle = CreateCaptionLabel(AppResources.DIMMING_LEVEL, new Thickness(0, 20, 0, 5)));
             outputLayout.Children.Add(dimmingLevelGrid);
 
             var dimmingCurveDropDown = CreateDropDown("DimmingCurveList", "DimmingCurveSelectedItem", "IsEnable", BindingMode.Default);
@@ -211,11 +218,11 @@ namespace ObriVan.View
 
             var dimmingCurveSection = new StackLayout();
             dimmingCurveSection.SetBinding(VisualElement.IsVisibleProperty, "IsDimmingCurveVisible");
-            dimmingCurveSection.Children.Add(CreateSectionHeader(AppResources.DIMMING));
+            dimmingCurveSection.Children.Add(SubTitle2 = CreateSectionHeader(AppResources.DIMMING));
             dimmingCurveSection.Children.Add(CreateSectionFrame(dimmingLayout));
 
             var mainLayout = new StackLayout { Margin = new Thickness(5) };
-            mainLayout.Children.Add(CreateSectionHeader(AppResources.DRIVER));
+            mainLayout.Children.Add(HeaderLabel = CreateSectionHeader(AppResources.DRIVER));
             mainLayout.Children.Add(CreateSectionFrame(driverLayout));
             mainLayout.Children.Add(CreateSectionHeader(AppResources.OUTPUT));
             mainLayout.Children.Add(CreateSectionFrame(outputLayout));
@@ -347,5 +354,134 @@ namespace ObriVan.View
 
         #endregion
 
+
+        #region "Handlers"
+
+        /// <summary>
+        /// Each handler hands the change to the Home page's view model, the BindingContext this
+        /// control inherits.
+        /// </summary>
+        private void DriverSelectionChanged(object sender, SelectedItemChangedArgs e)
+        {
+            try
+            {
+                (BindingContext as ViewModel.HomePageViewModel).DriverSelectionChangeCommand.Execute(e.NewItem);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void DimmingPercentageDropDownSelectionChanged(object sender, SelectedItemChangedArgs e)
+        {
+            try
+            {
+                (BindingContext as ViewModel.HomePageViewModel).DimmingPercentageDropdownSelectionChangeCommand.Execute(e.NewItem);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void DimmingLevelCurrentDropDownSelectionChanged(object sender, SelectedItemChangedArgs e)
+        {
+            try
+            {
+                (BindingContext as ViewModel.HomePageViewModel).DimmingCurrentDropdownSelectionChangeCommand.Execute(e.NewItem);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void DimmingCurveDropDownSelectionChanged(object sender, SelectedItemChangedArgs e)
+        {
+            try
+            {
+                (BindingContext as ViewModel.HomePageViewModel).DimmingCurveSelectionChangeCommand.Execute(e.NewItem);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void FullBrightVoltageDropdownSelectionChanged(object sender, SelectedItemChangedArgs e)
+        {
+            try
+            {
+                (BindingContext as ViewModel.HomePageViewModel).FullBrightVoltageDropdownSelectionChangeCommand.Execute(e.NewItem);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void MinDimControlVoltageDropdownSelectionChanged(object sender, SelectedItemChangedArgs e)
+        {
+            try
+            {
+                (BindingContext as ViewModel.HomePageViewModel).MinDimControlVoltageDropdownSelectionChangeCommand.Execute(e.NewItem);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void DimToOffControlVoltageDropdownSelectionChanged(object sender, SelectedItemChangedArgs e)
+        {
+            try
+            {
+                (BindingContext as ViewModel.HomePageViewModel).DimToOffControlVoltageDropdownSelectionChangeCommand.Execute(e.NewItem);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void FullBrightVoltageValueChanged(object sender, ValueChangedEventArgs e)
+        {
+            try
+            {
+                (BindingContext as ViewModel.HomePageViewModel).FullBrightVoltageSliderValueChangedCommand.Execute(e.NewValue);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void MinDimControlVoltaged(object sender, ValueChangedEventArgs e)
+        {
+            try
+            {
+                (BindingContext as ViewModel.HomePageViewModel).MinDimControlVoltageSliderValueChangedCommand.Execute(e.NewValue);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void DimToOffControlVoltageValueChanged(object sender, ValueChangedEventArgs e)
+        {
+            try
+            {
+                (BindingContext as ViewModel.HomePageViewModel).DimToOffControlVoltageSliderValueChangedCommand.Execute(e.NewValue);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void OutputCurrentEntry_Unfocoused(object sender, FocusEventArgs e)
+        {
+            try
+            {
+                (BindingContext as ViewModel.HomePageViewModel).OutputCurrentUnfocusedCommand.Execute(OutputCurrentEntry.Text);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        #endregion
     }
 }
