@@ -159,7 +159,7 @@ namespace ObriVan.Host
             }
             if (element is ViewCell cell)
                 children.Add(cell.View);
-            foreach (var child in children.Where(x => x != null))
+            foreach (var child in children.Where(x => x != null).Distinct())
                 foreach (var e in Walk(child))
                     yield return e;
         }
