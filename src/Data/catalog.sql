@@ -90,7 +90,7 @@ CREATE TABLE luminaire_catalog_number_list (LuminaireCatalogNumberID integer PRI
   I_LED_OfLumens_D float, I_LED_OfLumens_C float, I_LED_OfLumens_B float, I_LED_OfLumens_A float, CatalogID integer,
   LuminaireDescriptionID integer, DriverProgOutputCurrentMax_mA integer, DriverProgOutputCurrentMin_mA integer, LuminaireMinDimLevel float,
   LuminaireMinDimLevelExplanationID integer, MaxProgrammableLumens integer, MinProgrammableLumens integer, DeltaProgrammableLumens integer);
-INSERT INTO luminaire_catalog_number_list VALUES (1, 'FAL24', 2, 1, 0, 0, 0, 0, 0, 0.000000002, 0.00018, 0.05, 103, 1, 1000, 608, 10, 2, 5000, 3000, 250);
+INSERT INTO luminaire_catalog_number_list VALUES (1, 'FAL24', 2, 1, 0, 0, 0, 0, 0, 0.000000002, 0.00018, 0.05, 103, 1, 1000, 608, 20, 2, 5000, 3000, 250);
 INSERT INTO luminaire_catalog_number_list VALUES (2, 'FALHB', 4, 2, 0, 0, 0, 0, 0, 0, 0.0001, 0.1, 104, 2, 1300, 900, 10, 1, 12000, 8000, 500);
 
 CREATE TABLE luminaire_table (LuminaireOrderingCodeID integer PRIMARY KEY NOT NULL, LuminaireCatalogNumber varchar, OrderingCode varchar,
