@@ -28,6 +28,11 @@ namespace ObriVan.ViewModel
         private bool IsReadTab = true;
         private bllst_catalog_list CurrentDriver;
         /// <summary>
+        /// The settings of the Write tab, put back in App.WriteData when Home is selected again
+        /// after another page wrote its own there.
+        /// </summary>
+        private WriteNFCModel HomeWriteData;
+        /// <summary>
         /// Set while one dimming dropdown follows the other, so the follower's change does not
         /// come back to the one the user moved.
         /// </summary>
@@ -420,7 +425,7 @@ namespace ObriVan.ViewModel
             IsOutputCurrentReadOnly = IsReadTab;
             TextColor = IsReadTab ? Color.Gray : Color.Black;
 
-            (Application.Current as App).WriteData = new WriteNFCModel();
+            HomeWriteData = (Application.Current as App).WriteData = new WriteNFCModel();
             CurrentDriver = null;
             DriverName = OutputCurrentListSelectedItem = DimmingPercentage = DimmingLevelValue = DimmingCurveSelectedItem = null;
             SelectedFullBrightVoltage = SelectedMinDimVoltage = SelectedDimToOffControlVoltage = null;
@@ -443,6 +448,7 @@ namespace ObriVan.ViewModel
             imgSettings = (string)Application.Current.Resources["SettingsGrayIcon"];
 
             (Application.Current as App).CurrentStatus = IsReadTab ? StaticClass.ReadWriteStatus.READ : StaticClass.ReadWriteStatus.WRITE;
+            (Application.Current as App).WriteData = HomeWriteData;
             var programmingOption = DbHelper.GetSettingsClasses(2)?.FirstOrDefault();
             IsDimmingCurveVisible = programmingOption?.Driver_Options != ProgrammingOptionsViewModel.BasicDimming;
             DriverList = new ObservableCollection<string>(IsReadTab ? new List<string>() : FnGetDriverOptionAccordingToSetting().Select(x => x.CatalogNum));

@@ -63,6 +63,10 @@ namespace ObriVan.Tests
             SetWriteValues("OVL25-700-UNV", "600");
             Assert.Equal(new[] { "140", "700" }, new[] { Home.MinOutputCurrent.ToString(), Home.MaxOutputCurrent.ToString() });
             Assert.Equal(Enumerable.Range(1, 99).Select(x => x.ToString()), Home.DimmingPercentageList);
+            // A visit to a page that writes its own settings leaves the Write tab's in force.
+            Phone.Tap("Settings");
+            Phone.Tap("Field Adjustable Luminaires");
+            Phone.Tap(Find<Image>(x => (x.Source as FileImageSource)?.File == "back_arrow.png"));
             var tag = Tag(102, TuneData);
             Phone.Hold(tag);
             Assert.Equal(new[] { "[sound] success.wav", "[alert] Alert: The tag was written. [OK]" }, Phone.Log.Skip(Phone.Log.Count - 2));
