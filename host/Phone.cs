@@ -181,7 +181,7 @@ namespace ObriVan.Host
         public string Describe()
         {
             var page = new StringBuilder("== " + Top.GetType().Name);
-            foreach (var element in Find<Element>().Where(x => !(x is Plugin.InputKit.Shared.Controls.RadioButton parent) && !string.IsNullOrWhiteSpace(TextOf(x))))
+            foreach (var element in Find<Element>().Where(x => !(x is Plugin.InputKit.Shared.Controls.RadioButton) && !string.IsNullOrWhiteSpace(TextOf(x))))
             {
                 string text = TextOf(element);
                 if (element.Parent is Plugin.InputKit.Shared.Controls.RadioButton radio)

@@ -28,10 +28,10 @@ namespace ObriVan.ViewModel
         private bool IsReadTab = true;
         private bllst_catalog_list CurrentDriver;
         /// <summary>
-        /// The settings of the Write tab, put back in App.WriteData when Home is selected again
+        /// The settings of the Write tab, put in App.WriteData whenever Home is selected, also
         /// after another page wrote its own there.
         /// </summary>
-        private WriteNFCModel HomeWriteData;
+        private WriteNFCModel WriteData = new WriteNFCModel();
         /// <summary>
         /// Set while one dimming dropdown follows the other, so the follower's change does not
         /// come back to the one the user moved.
@@ -387,8 +387,6 @@ namespace ObriVan.ViewModel
             DimToOffControlVoltageSliderValueChangedCommand = new Command<double>((x) => { if (!IsReadTab) FnDimToOffControlVoltageChanged(x); });
         }
 
-        private WriteNFCModel WriteData => (Application.Current as App).WriteData;
-
         #region Tabs
 
         private void FnReadSelected()
@@ -425,7 +423,7 @@ namespace ObriVan.ViewModel
             IsOutputCurrentReadOnly = IsReadTab;
             TextColor = IsReadTab ? Color.Gray : Color.Black;
 
-            HomeWriteData = (Application.Current as App).WriteData = new WriteNFCModel();
+            WriteData = new WriteNFCModel();
             CurrentDriver = null;
             DriverName = OutputCurrentListSelectedItem = DimmingPercentage = DimmingLevelValue = DimmingCurveSelectedItem = null;
             SelectedFullBrightVoltage = SelectedMinDimVoltage = SelectedDimToOffControlVoltage = null;
@@ -448,7 +446,7 @@ namespace ObriVan.ViewModel
             imgSettings = (string)Application.Current.Resources["SettingsGrayIcon"];
 
             (Application.Current as App).CurrentStatus = IsReadTab ? StaticClass.ReadWriteStatus.READ : StaticClass.ReadWriteStatus.WRITE;
-            (Application.Current as App).WriteData = HomeWriteData;
+            (Application.Current as App).WriteData = WriteData;
             var programmingOption = DbHelper.GetSettingsClasses(2)?.FirstOrDefault();
             IsDimmingCurveVisible = programmingOption?.Driver_Options != ProgrammingOptionsViewModel.BasicDimming;
             DriverList = new ObservableCollection<string>(IsReadTab ? new List<string>() : FnGetDriverOptionAccordingToSetting().Select(x => x.CatalogNum));
