@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using ObriVan.Constants;
+using ObriVan.Custom_Controls;
 using ObriVan.Interfaces;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -140,6 +141,56 @@ namespace ObriVan.Host
             ((IVisualElementController)entry).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
         });
 
+        /// <summary>Types into the page's n-th entry, counted from 1, and leaves it.</summary>
+        public void Type(int n, string text)
+        {
+            var entry = Find<Entry>().ElementAtOrDefault(n - 1) ?? throw new InvalidOperationException("no entry " + n + " on " + Top.GetType().Name);
+            if (!entry.IsEnabled || entry.IsReadOnly)
+                Console.WriteLine("[type] entry " + n + " can't be edited");
+            else
+                Type(entry, text);
+        }
+
+        /// <summary>The page's dropdowns: the app's pickers and InputKit dropdowns, in order.</summary>
+        private List<VisualElement> Dropdowns() => Find<VisualElement>(x => x is Dropdown || x is InputKitDropDown).ToList();
+
+        /// <summary>Chooses an item that the page's n-th dropdown offers, as a user would.</summary>
+        public void Pick(int n, string item)
+        {
+            var dropdown = Dropdowns().ElementAtOrDefault(n - 1) ?? throw new InvalidOperationException("no dropdown " + n + " on " + Top.GetType().Name);
+            var offered = ((dropdown as Picker)?.ItemsSource ?? (dropdown as InputKitDropDown)?.ItemsSource)?.Cast<object>().ToList() ?? new List<object>();
+            var chosen = offered.FirstOrDefault(x => x?.ToString() == item);
+            if (!dropdown.IsEnabled)
+                Console.WriteLine("[pick] dropdown " + n + " can't be changed");
+            else if (chosen == null)
+                Console.WriteLine("[pick] dropdown " + n + " offers no '" + item + "', only: " + string.Join(", ", offered));
+            else if (dropdown is Picker picker)
+                Do(() => picker.SelectedItem = chosen);
+            else
+                Do(() => ((InputKitDropDown)dropdown).SelectedItem = chosen);
+        }
+
+        /// <summary>Flips the switch in the list row that shows this text.</summary>
+        public void Toggle(string text)
+        {
+            var row = Find<ViewCell>(x => Walk(x).Any(e => TextOf(e) == text) && Walk(x).OfType<Switch>().Any()).FirstOrDefault() ?? throw new InvalidOperationException("no row with a switch shows '" + text + "' on " + Top.GetType().Name);
+            var toggle = Walk(row).OfType<Switch>().First();
+            Do(() => toggle.IsToggled = !toggle.IsToggled);
+        }
+
+        /// <summary>
+        /// The phone's back button: the popup on top gets it and is closed unless it keeps it,
+        /// else the main page, whose navigation page asks its current page, then goes back.
+        /// </summary>
+        public void Back() => Do(() =>
+        {
+            var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
+            if (popup == null)
+                App.MainPage.SendBackButtonPressed();
+            else if (!popup.SendBackButtonPressed())
+                PopupNavigation.Instance.PopAsync();
+        });
+
         /// <summary>The visible elements of the top page, list rows included, in order.</summary>
         public IEnumerable<T> Find<T>(Func<T, bool> match = null) where T : Element
         {
@@ -159,6 +210,8 @@ namespace ObriVan.Host
             }
             if (element is ViewCell cell)
                 children.Add(cell.View);
+            if (element is ListView footed)
+                children.Add(((IListViewController)footed).FooterElement);
             foreach (var child in children.Where(x => x != null).Distinct())
                 foreach (var e in Walk(child))
                     yield return e;
@@ -172,6 +225,7 @@ namespace ObriVan.Host
                 case Button button: return button.Text;
                 case Entry entry: return entry.Text;
                 case Picker picker: return picker.SelectedItem?.ToString();
+                case InputKitDropDown dropdown: return dropdown.SelectedItem?.ToString();
                 case Plugin.InputKit.Shared.Controls.RadioButton radio: return radio.Text;
                 default: return null;
             }
@@ -181,10 +235,22 @@ namespace ObriVan.Host
         public string Describe()
         {
             var page = new StringBuilder("== " + Top.GetType().Name);
-            foreach (var element in Find<Element>().Where(x => !(x is Plugin.InputKit.Shared.Controls.RadioButton) && !string.IsNullOrWhiteSpace(TextOf(x))))
+            var dropdowns = Dropdowns();
+            var entries = Find<Entry>().ToList();
+            foreach (var element in Find<Element>())
             {
                 string text = TextOf(element);
-                if (element.Parent is Plugin.InputKit.Shared.Controls.RadioButton radio)
+                if (element is Entry entry)
+                    text = "[entry " + (entries.IndexOf(entry) + 1) + "] " + text;
+                else if (element is Dropdown || element is InputKitDropDown)
+                    text = "[dropdown " + (dropdowns.IndexOf((VisualElement)element) + 1) + "] " + text;
+                else if (element is Switch toggle)
+                    text = toggle.IsToggled ? "[switch on]" : "[switch off]";
+                // An InputKit dropdown's own label shows its item, which its line above shows.
+                else if (element is Plugin.InputKit.Shared.Controls.RadioButton || string.IsNullOrWhiteSpace(text)
+                    || element.Parent?.Parent?.Parent is InputKitDropDown shown && text != shown.UnitLabel)
+                    continue;
+                else if (element.Parent is Plugin.InputKit.Shared.Controls.RadioButton radio)
                     text = (radio.IsChecked ? "(x) " : "( ) ") + text;
                 page.Append("\n  ").Append(text.Replace("\n", " "));
             }
