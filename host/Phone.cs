@@ -152,12 +152,12 @@ namespace ObriVan.Host
         }
 
         /// <summary>The page's dropdowns: the app's pickers and InputKit dropdowns, in order.</summary>
-        private List<VisualElement> Dropdowns() => Find<VisualElement>(x => x is Dropdown || x is InputKitDropDown).ToList();
+        private static bool IsDropdown(Element element) => element is Dropdown || element is InputKitDropDown;
 
         /// <summary>Chooses an item that the page's n-th dropdown offers, as a user would.</summary>
         public void Pick(int n, string item)
         {
-            var dropdown = Dropdowns().ElementAtOrDefault(n - 1) ?? throw new InvalidOperationException("no dropdown " + n + " on " + Top.GetType().Name);
+            var dropdown = Find<VisualElement>(IsDropdown).ElementAtOrDefault(n - 1) ?? throw new InvalidOperationException("no dropdown " + n + " on " + Top.GetType().Name);
             var offered = ((dropdown as Picker)?.ItemsSource ?? (dropdown as InputKitDropDown)?.ItemsSource)?.Cast<object>().ToList() ?? new List<object>();
             var chosen = offered.FirstOrDefault(x => x?.ToString() == item);
             if (!dropdown.IsEnabled)
@@ -235,15 +235,14 @@ namespace ObriVan.Host
         public string Describe()
         {
             var page = new StringBuilder("== " + Top.GetType().Name);
-            var dropdowns = Dropdowns();
-            var entries = Find<Entry>().ToList();
+            int entries = 0, dropdowns = 0;
             foreach (var element in Find<Element>())
             {
                 string text = TextOf(element);
-                if (element is Entry entry)
-                    text = "[entry " + (entries.IndexOf(entry) + 1) + "] " + text;
-                else if (element is Dropdown || element is InputKitDropDown)
-                    text = "[dropdown " + (dropdowns.IndexOf((VisualElement)element) + 1) + "] " + text;
+                if (element is Entry)
+                    text = "[entry " + ++entries + "] " + text;
+                else if (IsDropdown(element))
+                    text = "[dropdown " + ++dropdowns + "] " + text;
                 else if (element is Switch toggle)
                     text = toggle.IsToggled ? "[switch on]" : "[switch off]";
                 // An InputKit dropdown's own label shows its item, which its line above shows.
