@@ -173,7 +173,7 @@ namespace ObriVan.Services
                     }
                     else if (outputCurrent >= 0 && !string.IsNullOrEmpty(dimmingControl) && string.IsNullOrEmpty(driverInputVoltage) && outputPower == 0)
                     {
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.DimmerID.Equals(dimmingcontrol) && x.DimmerID == 1).ToList();
+                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.DimmerID.Equals(dimmingcontrol)).ToList();
                         objCatalog = catalogTable;
                     }
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && outputPower != 0 && string.IsNullOrEmpty(dimmingControl))
@@ -183,17 +183,17 @@ namespace ObriVan.Services
                     }
                     else if (outputCurrent >= 0 && outputPower != 0 && !string.IsNullOrEmpty(dimmingControl) && string.IsNullOrEmpty(driverInputVoltage))
                     {
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower && x.DimmerID.Equals(dimmingcontrol) && x.DimmerID == 1).ToList();
+                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower && x.DimmerID.Equals(dimmingcontrol)).ToList();
                         objCatalog = catalogTable;
                     }
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && !string.IsNullOrEmpty(dimmingControl) && outputPower == 0)
                     {
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID.Equals(dimmingcontrol) && x.MaxI_Out_mA >= outputCurrent && x.DimmerID == 1).ToList();
+                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID.Equals(dimmingcontrol) && x.MaxI_Out_mA >= outputCurrent).ToList();
                         objCatalog = catalogTable;
                     }
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && outputPower != 0 && !string.IsNullOrEmpty(dimmingControl))
                     {
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID.Equals(dimmingcontrol) && x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower && x.DimmerID == 1).ToList();
+                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID.Equals(dimmingcontrol) && x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower).ToList();
                         objCatalog = catalogTable;
                     }
                     return objCatalog;
@@ -285,15 +285,15 @@ namespace ObriVan.Services
                     else if (outputCurrent >= 0 && outputPower != 0 && string.IsNullOrEmpty(driverInputVoltage) && string.IsNullOrEmpty(dimmingControl))
                         objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower && x.DimmerID == 1).ToList();
                     else if (outputCurrent >= 0 && !string.IsNullOrEmpty(dimmingControl) && string.IsNullOrEmpty(driverInputVoltage) && outputPower == 0)
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.DimmerID == dimmingcontrolId && x.DimmerID == 1).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.DimmerID == dimmingcontrolId).ToList();
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && outputPower != 0 && string.IsNullOrEmpty(dimmingControl))
                         objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower && x.DimmerID == 1).ToList();
                     else if (outputCurrent >= 0 && outputPower != 0 && !string.IsNullOrEmpty(dimmingControl) && string.IsNullOrEmpty(driverInputVoltage))
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower && x.DimmerID == dimmingcontrolId && x.DimmerID == 1).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower && x.DimmerID == dimmingcontrolId).ToList();
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && !string.IsNullOrEmpty(dimmingControl) && outputPower == 0)
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID == dimmingcontrolId && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.DimmerID == 1).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID == dimmingcontrolId && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA)).ToList();
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && outputPower != 0 && !string.IsNullOrEmpty(dimmingControl))
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID == dimmingcontrolId && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower && x.DimmerID == 1).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID == dimmingcontrolId && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower).ToList();
                     return objCatalog;
                 }
             }
@@ -448,21 +448,20 @@ namespace ObriVan.Services
                 {
                     var newLoadtable = new SettingsClass();
                     con.CreateTable<SettingsClass>();
-                    // The table is created if missing before it is read. The first save into an
-                    // empty table inserts a row whatever option it is for, so the row ids depend
-                    // on the order in which options are first saved.
+                    // The table is created if missing before it is read. A row that is missing is
+                    // inserted under its own id, so an option saved first still lands in its row.
                     var objLoadTable = con.Table<SettingsClass>().Select(x => x).FirstOrDefault();
                     if (objLoadTable == null)
                     {
+                        newLoadtable.Id = strOption == "DriverList" ? 1 : 2;
                         newLoadtable.Driver_Options = Driver_options;
                         newLoadtable.Option_Name = strOption;
-                        con.Insert(newLoadtable);
+                        con.InsertOrReplace(newLoadtable);
                     }
                     else
                     {
                         // "DriverList" settings live in the row with Id 1, and every other option
-                        // in the row with Id 2. When that row is missing, a new row is inserted
-                        // and its id is assigned by the database.
+                        // in the row with Id 2. When that row is missing, it is inserted.
                         if (strOption == "DriverList")
                         {
                             var list = con.Table<SettingsClass>().Where(x => x.Id == 1).ToList();
@@ -477,9 +476,10 @@ namespace ObriVan.Services
                             }
                             else
                             {
+                                newLoadtable.Id = 1;
                                 newLoadtable.Driver_Options = Driver_options;
                                 newLoadtable.Option_Name = strOption;
-                                con.Insert(newLoadtable);
+                                con.InsertOrReplace(newLoadtable);
                             }
                         }
                         else
@@ -496,9 +496,10 @@ namespace ObriVan.Services
                             }
                             else
                             {
+                                newLoadtable.Id = 2;
                                 newLoadtable.Driver_Options = Driver_options;
                                 newLoadtable.Option_Name = strOption;
-                                con.Insert(newLoadtable);
+                                con.InsertOrReplace(newLoadtable);
                             }
                         }
                     }
@@ -538,7 +539,7 @@ namespace ObriVan.Services
                         {
                             newLoadtable.CatalogID = objCustomDriverListTable.CatalogID;
                             newLoadtable.CatalogNum = objCustomDriverListTable.CatalogNum;
-                            newLoadtable.ProductDisplayStatusID = objCustomDriverListTable.ProductDisplayStatusID;
+                            newLoadtable.ProductDisplayStatusID = isToggle && objCustomDriverListTable.ProductDisplayStatusID == 0 ? 2 : objCustomDriverListTable.ProductDisplayStatusID;
                             newLoadtable.CustomDriver_selected = isToggle ? true : false;
                             con.Insert(newLoadtable);
                         }
@@ -576,7 +577,7 @@ namespace ObriVan.Services
                             {
                                 newLoadtable.CatalogID = objCustomDriverListTable.CatalogID;
                                 newLoadtable.CatalogNum = objCustomDriverListTable.CatalogNum;
-                                newLoadtable.ProductDisplayStatusID = objCustomDriverListTable.ProductDisplayStatusID;
+                                newLoadtable.ProductDisplayStatusID = isToggle && objCustomDriverListTable.ProductDisplayStatusID == 0 ? 2 : objCustomDriverListTable.ProductDisplayStatusID;
                                 newLoadtable.CustomDriver_selected = isToggle ? true : false;
                                 con.Insert(newLoadtable);
                             }

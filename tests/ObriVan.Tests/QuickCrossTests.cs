@@ -9,12 +9,17 @@ namespace ObriVan.Tests
 {
     public class QuickCrossTests : AppTest
     {
-        private void Search(string voltage, string current, string power = "")
+        private void Search(string voltage, string current, string power = "", string dimming = null)
         {
             if (!(Phone.Top is QuickCrossPage))
                 Phone.Tap(Phone.Find<Label>(x => x.Text == "Quick Cross").Last());
             var voltages = Find<Dropdown>();
             Phone.Do(() => voltages.SelectedIndex = voltages.Items.IndexOf(voltage));
+            if (dimming != null)
+            {
+                var dimmers = Phone.Find<Dropdown>().ElementAt(1);
+                Phone.Do(() => dimmers.SelectedIndex = dimmers.Items.IndexOf(dimming));
+            }
             var entries = Phone.Find<CustomEntry>().ToList();
             Phone.Type(entries[0], current);
             Phone.Type(entries[1], power);
@@ -56,6 +61,15 @@ namespace ObriVan.Tests
             var results = ViewModel<QuickCrossResultViewModel>();
             Assert.Equal(found, results.QuickCrossResultList.Select(x => x.CatalogNum));
             Assert.Equal(!searchAll, results.isNoDrivers);
+        }
+
+        [Fact]
+        public void DimmingControlFindsTheDriversThatUseIt()
+        {
+            StartHome();
+            Search("120-277", "600", dimming: "DALI");
+
+            Assert.Equal(new[] { "OVL30-700-DALI" }, ViewModel<QuickCrossResultViewModel>().QuickCrossResultList.Select(x => x.CatalogNum));
         }
 
         [Fact]
