@@ -774,11 +774,13 @@ namespace ObriVan.ViewModel
             {
                 OutputCurrentItemSource.Clear();
                 // The step works out to stepSize, since the -1 and the ++ cancel. Example: 5000
-                // down to 4000 in steps of 250 gives 5000, 4750, ..., 4000. A step of 0 would
-                // never finish.
+                // down to 4000 in steps of 250 gives 5000, 4750, ..., 4000. A step of 0 gives
+                // only the maximum.
                 for (double calLumenOutput = MaxLumenOutput; calLumenOutput >= MinLumenOutput; calLumenOutput = ((calLumenOutput - stepSize) - 1), calLumenOutput++)
                 {
                     OutputCurrentItemSource.Add(calLumenOutput);
+                    if (stepSize <= 0)
+                        break;
                 }
             }
             catch (Exception)

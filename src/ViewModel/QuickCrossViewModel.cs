@@ -480,7 +480,7 @@ namespace ObriVan.ViewModel
         /// <summary>
         /// Runs the search. On success, DriverList is filled for the chosen mode, the result page
         /// is pushed and the loading popup is removed. Any exception pops the popup and turns the
-        /// button back on.
+        /// button back on; a number that can't be read also shows its message.
         /// </summary>
         public async void FnSearchButtonClicked()
         {
@@ -670,6 +670,13 @@ namespace ObriVan.ViewModel
                     }
                 }
 
+            }
+            catch (FormatException)
+            {
+                // Text such as "6-00" passes the ending check but is no number.
+                await PageService.RgPopAsync();
+                ErrorMessageIsVisible = true;
+                SearchButtonEnable = true;
             }
             catch
             {

@@ -1,9 +1,13 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using ObriVan.Constants;
 using ObriVan.Custom_Controls;
+using ObriVan.Model;
 using ObriVan.Resources;
 using ObriVan.View;
 using ObriVan.ViewModel;
+using SQLite;
 using Xamarin.Forms;
 using Xunit;
 
@@ -12,9 +16,12 @@ namespace ObriVan.Tests
     public class LuminaireTests : AppTest
     {
         /// <summary>From Home: Settings, Field Adjustable Luminaires, then picks the luminaire.</summary>
-        private FieldAdjustableLuminairesViewModel PickLuminaire(string catalogNumber)
+        private FieldAdjustableLuminairesViewModel PickLuminaire(string catalogNumber, Action<SQLiteConnection> addToCatalog = null)
         {
             StartHome();
+            if (addToCatalog != null)
+                using (var con = new SQLiteConnection(Phone.App.DBPath))
+                    addToCatalog(con);
             Phone.Tap("Settings");
             Phone.Tap(AppResources.FIELD_ADJUSTABLE_LUMINAIRES);
             Assert.Equal(StaticClass.ReadWriteStatus.FIELDLUMINAIRES, Phone.App.CurrentStatus);
@@ -52,6 +59,28 @@ namespace ObriVan.Tests
             Assert.Equal("802", luminaire.txtDriverOutputCurrent);
             Assert.Equal(802, writeData.OutputCurrentValue);
             Assert.Equal(200, writeData.DimmingCurrent);
+        }
+
+        [Fact]
+        public void ALuminaireWithoutLumenStepsOffersOnlyItsMaximum()
+        {
+            FieldAdjustableLuminairesViewModel luminaire = null;
+            var picked = Task.Run(() => luminaire = PickLuminaire("FAL00-5000LM-40K", con =>
+            {
+                var steps = con.Get<luminaire_catalog_number_list>(1);
+                steps.LuminaireCatalogNumberID = 3;
+                steps.DeltaProgrammableLumens = 0;
+                con.Insert(steps);
+                var ordering = con.Get<luminaire_table>(1);
+                ordering.LuminaireOrderingCodeID = 3;
+                ordering.LuminaireCatalogNumber = "FAL00-5000LM-40K";
+                ordering.LuminaireCatalogNumberID = 3;
+                con.Insert(ordering);
+            }));
+
+            Assert.True(picked.Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal(new double[] { 5000 }, luminaire.OutputCurrentItemSource);
+            Assert.Equal("1000", luminaire.txtDriverOutputCurrent);
         }
 
         [Fact]
