@@ -292,8 +292,8 @@ namespace ObriVan.Model
         {
 
             byte[] nfcWriteBuff = new byte[40];
-            // Any exception, such as a short buffer or a zero Imax, is swallowed. The buffer is
-            // then returned as far as it was filled, and slot 38 is not set.
+            // Any exception, such as a short buffer or a zero Imax, goes on to the caller, so a
+            // packet that is only partly filled is never written.
             try
             {
                 nfcWriteBuff[0] = 0x27;
@@ -377,6 +377,7 @@ namespace ObriVan.Model
             }
             catch (Exception)
             {
+                throw;
             }
             return nfcWriteBuff;
         }

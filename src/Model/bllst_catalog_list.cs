@@ -214,18 +214,18 @@ namespace ObriVan.Model
         /// A driver row flattened together with its dimmer, output class, can size and physical
         /// interfaces into one object.
         /// </summary>
-        public int CatalogID, BuiltDescription, MinV_Out
-             , MaxV_Out, MaxI_Out_mA, MaxW_Out,
+        public int CatalogID, MinV_Out
+             , MaxV_Out, MaxW_Out,
              Min_Tune_Percentage, MinDimLevel_Percentage,
              I_MaxGridline, V_MaxGridline, DriverFloor, MDC_Revision,
-             ProductDisplayStatusID, ProductDisplayDesc, DimmerID, DriverOutputClassificationID, AUX_Voltage, AuxiliaryVoltage,
-             InputVoltage, LowLine, HighLine, DriverCanID, LeadExitDescription,
-             GroupedPhysicalInterfaceIDs, GroupedPhysicalInterfaceDescriptions;
-        public string CatalogNum, DimmerDesc,
+             ProductDisplayStatusID, DimmerID, DriverOutputClassificationID, AUX_Voltage, AuxiliaryVoltage,
+             LowLine, HighLine, DriverCanID;
+        public string CatalogNum, DimmerDesc, BuiltDescription, ProductDisplayDesc, InputVoltage, LeadExitDescription,
+             GroupedPhysicalInterfaceIDs, GroupedPhysicalInterfaceDescriptions,
      DriverOutputClassificationDesc,
      DataSheetURL, DriverCanDesc, DriverCanImageFileName,
      DriverCanMountingLength;
-        public double DriverCanLength, DriverCanWidth,
+        public double MaxI_Out_mA, DriverCanLength, DriverCanWidth,
              DriverCanHeight;
     }
     public class driver_can
