@@ -10,9 +10,10 @@ namespace ObriVan.View
         {
             InitializeComponent();
 
-            // Makes the XAML bindings resolve against this control's own bindable properties, so
-            // LabelText, LabelTextColor and LineColor drive the label and the line.
-            this.BindingContext = this;
+            // Makes the XAML bindings inside resolve against this control's own bindable
+            // properties, so LabelText, LabelTextColor and LineColor drive the label and the line.
+            // The control itself keeps the page's context for bindings set on it.
+            Content.BindingContext = this;
         }
 
         /// <summary>
