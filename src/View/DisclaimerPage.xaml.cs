@@ -6,6 +6,7 @@ namespace ObriVan.View
     using ObriVan.ViewModel;
     using ObriVan.Services;
     using ObriVan.Resources;
+    using ObriVan.Constants;
 
     /// <summary>
     /// Page responsible for disclamer.
@@ -34,7 +35,7 @@ namespace ObriVan.View
 
             // The cast assumes the application resources define this key as a bool, otherwise it
             // throws.
-            if ((bool)Application.Current.Resources["IsSixDigitValidationOn"])
+            if ((bool)Application.Current.Resources[ProjectConstants.IS_SIX_DIGIT_VALIDATION_ON])
             {
                 // Nudges the arrow left and then right of its place, and the later move back to
                 // 0,0 makes this read as a bounce.

@@ -13,8 +13,7 @@ namespace ObriVan.View
         public DriverListPage()
         {
             InitializeComponent();
-            DriverListViewModel VM = new DriverListViewModel(new DBHelper(), new PageService());
-            BindingContext = VM;
+            BindingContext = new DriverListViewModel(new DBHelper(), new PageService());
         }
         protected override bool OnBackButtonPressed()
         {

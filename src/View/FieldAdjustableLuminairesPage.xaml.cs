@@ -7,7 +7,7 @@ namespace ObriVan.View
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FieldAdjustableLuminairesPage : ContentPage
     {
-        ObriVan.ViewModel.FieldAdjustableLuminairesViewModel objQuickCrossResultViewModel;
+        ObriVan.ViewModel.FieldAdjustableLuminairesViewModel objFieldAdjustableLuminairesViewModel;
       
         public FieldAdjustableLuminairesPage()
         {
@@ -16,8 +16,8 @@ namespace ObriVan.View
                 InitializeComponent();
                 // The view model is built after InitializeComponent, so bindings resolve only when
                 // BindingContext is set on the next line.
-                objQuickCrossResultViewModel = new ViewModel.FieldAdjustableLuminairesViewModel(new Services.DBHelper(), new Services.PageService());
-                BindingContext = objQuickCrossResultViewModel;
+                objFieldAdjustableLuminairesViewModel = new ViewModel.FieldAdjustableLuminairesViewModel(new Services.DBHelper(), new Services.PageService());
+                BindingContext = objFieldAdjustableLuminairesViewModel;
             }
             catch (Exception)
             {
@@ -44,14 +44,14 @@ namespace ObriVan.View
             {
                 // Only the selected index is passed; the view model maps it back to its
                 // ULTCatalogNumber list, so the list order must stay in step with the dropdown.
-                objQuickCrossResultViewModel.FnLuminairesCatalogNoSelected(e.SelectedIndex);
+                objFieldAdjustableLuminairesViewModel.FnLuminairesCatalogNoSelected(e.SelectedIndex);
             }
             catch (Exception)
             {
             }
         }
 
-        private void InputKitDropDown_SelectedItemChanged(object sender, Plugin.InputKit.Shared.Utils.SelectedItemChangedArgs e)
+        private void LumenOutputDropdown_SelectedItemChanged(object sender, Plugin.InputKit.Shared.Utils.SelectedItemChangedArgs e)
         {
             try
             {

@@ -11,10 +11,9 @@ namespace ObriVan.View
         {
             InitializeComponent ();
 
-            HelpViewModel vm = new HelpViewModel(new Services.PageService());
             // The XAML binds btnBack, HelpList and the footer's AppVersion against this view
             // model.
-            this.BindingContext = vm;
+            this.BindingContext = new HelpViewModel(new Services.PageService());
         }
 
         protected override bool OnBackButtonPressed()

@@ -23,7 +23,7 @@ namespace ObriVan.View
         /// Null shows the read tab; a non-null driver opens the write tab with that driver passed
         /// to the select-write command.
         /// </summary>
-        public HomePage(bllst_catalog_list SelectedDriver = null)
+        public HomePage(bllst_catalog_list selectedDriver = null)
         {
             InitializeComponent();
             _bindingContext = new HomePageViewModel(new DBHelper(), new PageService());
@@ -34,10 +34,10 @@ namespace ObriVan.View
             _bindingContext.ReadSelectEvent += _bindingContext_ReadSelectEvent;
             _bindingContext.WriteSelectEvent += _bindingContext_WriteSelectEvent;
 
-            if (SelectedDriver == null)
+            if (selectedDriver == null)
                 _bindingContext.SelectReadCommand.Execute(null);
             else
-                _bindingContext.SelectWriteCommand.Execute(SelectedDriver);
+                _bindingContext.SelectWriteCommand.Execute(selectedDriver);
         }
 
         private async void _bindingContext_WriteSelectEvent(object sender, bool e)

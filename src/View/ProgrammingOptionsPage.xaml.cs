@@ -11,8 +11,7 @@ namespace ObriVan.View
         public ProgrammingOptionsPage()
         {
             InitializeComponent ();
-            ProgrammingOptionsViewModel vm = new ProgrammingOptionsViewModel(new DBHelper(), new PageService());
-            BindingContext = vm;
+            BindingContext = new ProgrammingOptionsViewModel(new DBHelper(), new PageService());
         }
         protected override bool OnBackButtonPressed()
         {

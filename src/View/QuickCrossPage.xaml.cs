@@ -12,14 +12,14 @@ namespace ObriVan.View
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QuickCrossPage : ContentPage
     {
-        PageService pagesevice;
+        PageService pageService;
         QuickCrossViewModel objQuickCrossViewModel;
 
         public QuickCrossPage()
         {
             InitializeComponent();
             // This field is never read here; the view model gets its own PageService.
-            pagesevice = new PageService();
+            pageService = new PageService();
             objQuickCrossViewModel = new QuickCrossViewModel(new DBHelper(), new PageService());
             this.BindingContext = objQuickCrossViewModel;
         }

@@ -115,8 +115,7 @@ namespace ObriVan.View {
             listview.SetBinding(ListView.ItemsSourceProperty, new Binding("QuickCrossResultList", BindingMode.TwoWay));
             listview.HasUnevenRows = true;
             listview.SeparatorColor = Color.LightGray;
-            var itemTemplate = new DataTemplate(LoadDataTemplate);
-            listview.ItemTemplate = itemTemplate;
+            listview.ItemTemplate = new DataTemplate(LoadDataTemplate);
             resultsStack.Children.Add(listview);
 
             var noDriversStack = new StackLayout();

@@ -252,27 +252,27 @@ namespace ObriVan.View {
             body.Children.Add(details);
             cellLayout.Children.Add(body);
 
-            Button SelectBtn = new Button();
+            Button selectButton = new Button();
             // The StyleId gives the button a fixed identifier that does not depend on the
             // localized Text.
-            SelectBtn.StyleId = "Select";
+            selectButton.StyleId = "Select";
             // The handler is wired on every created cell. The sender is the Button itself, so the
             // handler has to reach the row's item through the button's BindingContext, which is
             // inherited from the cell.
-            SelectBtn.Clicked += SelectButton_Clicked;
-            SelectBtn.Text = AppResources.SELECT;
-            SelectBtn.CornerRadius = 8;
-            SelectBtn.SetDynamicResource(Button.TextColorProperty, "TealBlue");
+            selectButton.Clicked += SelectButton_Clicked;
+            selectButton.Text = AppResources.SELECT;
+            selectButton.CornerRadius = 8;
+            selectButton.SetDynamicResource(Button.TextColorProperty, "TealBlue");
             // The negative top margin of 185 pulls the button up into the body area, under the
             // image in the left column. The right margin of 180 keeps the button narrow. Both
             // numbers are tied to the current body height and image size. If you change fonts,
             // rows or the image margin, you must adjust these values too, or the button will
             // overlap the details or drift away from the image.
-            SelectBtn.Margin = new Thickness(5d, -185d, 180d, 8d);
-            SelectBtn.SetDynamicResource(VisualElement.BackgroundColorProperty, "WhiteColor");
-            SelectBtn.SetDynamicResource(Button.BorderColorProperty, "TealBlue");
-            SelectBtn.BorderWidth = 2d;
-            cellLayout.Children.Add(SelectBtn);
+            selectButton.Margin = new Thickness(5d, -185d, 180d, 8d);
+            selectButton.SetDynamicResource(VisualElement.BackgroundColorProperty, "WhiteColor");
+            selectButton.SetDynamicResource(Button.BorderColorProperty, "TealBlue");
+            selectButton.BorderWidth = 2d;
+            cellLayout.Children.Add(selectButton);
 
             // The cell layout is vertical: header frame, body grid, then button. The button's
             // negative margin depends on this order, because it is measured from the bottom of the

@@ -21,10 +21,9 @@ namespace ObriVan.View
         protected override bool OnBackButtonPressed()
         {
         
-            // If BindingContext is replaced with another type, the cast yields null and the next
-            // line throws.
-            var bind = BindingContext as QuickCrossResultViewModel;
-            bind.btnBack.Execute(null);
+            // If BindingContext is replaced with another type, the cast yields null and this line
+            // throws.
+            (BindingContext as QuickCrossResultViewModel).btnBack.Execute(null);
             // Returning true tells Xamarin.Forms the back press is handled, so the page is not
             // popped here; any leaving happens only through btnBack.
             return true;

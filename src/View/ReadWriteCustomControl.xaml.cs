@@ -29,19 +29,19 @@ namespace ObriVan.View
 
         #region "Static Resources"
 
-        private static BindableProperty LabeltextColorProperty = BindableProperty.Create(propertyName: nameof(LabelTextColor), returnType: typeof(Color), declaringType: typeof(ReadWriteCustomControl), defaultValue: Color.White, defaultBindingMode: BindingMode.OneWay, propertyChanged: LableTextChanged);
+        private static BindableProperty LabelTextColorProperty = BindableProperty.Create(propertyName: nameof(LabelTextColor), returnType: typeof(Color), declaringType: typeof(ReadWriteCustomControl), defaultValue: Color.White, defaultBindingMode: BindingMode.OneWay, propertyChanged: LabelTextColorChanged);
 
         /// <summary>
         /// Bindings and styles set the property without calling the LabelTextColor setter, so this
         /// callback also pushes the color to the header. It checks for null because HeaderLabel may
         /// not be assigned yet when the value first changes.
         /// </summary>
-        private static void LableTextChanged(BindableObject bindable, object oldValue, object newValue)
+        private static void LabelTextColorChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ReadWriteCustomControl read = (ReadWriteCustomControl)bindable;
-            if (read.HeaderLabel != null)
+            ReadWriteCustomControl control = (ReadWriteCustomControl)bindable;
+            if (control.HeaderLabel != null)
             {
-                read.HeaderLabel.LabelTextColor = (Color)newValue;
+                control.HeaderLabel.LabelTextColor = (Color)newValue;
             }
           
         }
@@ -79,15 +79,15 @@ namespace ObriVan.View
         {
             set
             {
-                SetValue(LabeltextColorProperty, value);
+                SetValue(LabelTextColorProperty, value);
                 // This push repeats the property-changed callback, but only for values set through
                 // this setter.
-                HeaderLabel.LabelTextColor= (Color)this.GetValue(LabeltextColorProperty);
+                HeaderLabel.LabelTextColor= (Color)this.GetValue(LabelTextColorProperty);
             }
 
             get
             {
-                return (Color)GetValue(LabeltextColorProperty);
+                return (Color)GetValue(LabelTextColorProperty);
             }
         }
 
@@ -150,7 +150,7 @@ namespace ObriVan.View
             OutputCurrentEntry.SetBinding(Entry.TextProperty, "OutputCurrentListSelectedItem");
             OutputCurrentEntry.SetBinding(InputView.IsReadOnlyProperty, "IsOutputCurrentReadOnly");
             OutputCurrentEntry.SetBinding(Entry.TextColorProperty, "TextColor");
-            OutputCurrentEntry.Unfocused += OutputCurrentEntry_Unfocoused;
+            OutputCurrentEntry.Unfocused += OutputCurrentEntry_Unfocused;
 
             var minOutputCurrentSpan = new Span { TextColor = Color.Black };
             minOutputCurrentSpan.SetBinding(Span.TextProperty, "MinOutputCurrent");
@@ -209,7 +209,7 @@ namespace ObriVan.View
                 CreateVoltageDropDown("FullBrightVoltageItemSource", "SelectedFullBrightVoltage", FullBrightVoltageDropdownSelectionChanged, new Thickness(0, 0, 1, 0))));
             dimmingLayout.Children.Add(CreateCaptionLabel(AppResources.MINIMUM_DIM_CONTROL_VOLTAGE, new Thickness(0, 20, 0, 0)));
             dimmingLayout.Children.Add(CreateVoltageGrid(
-                CreateVoltageSlider("MinValueOfMinDimControlVoltage", "MaxValueOfMinDimControlVoltage", "MinDimControlVoltageValue", MinDimControlVoltaged),
+                CreateVoltageSlider("MinValueOfMinDimControlVoltage", "MaxValueOfMinDimControlVoltage", "MinDimControlVoltageValue", MinDimControlVoltageValueChanged),
                 CreateVoltageDropDown("MinDimControlVoltageItemSource", "SelectedMinDimVoltage", MinDimControlVoltageDropdownSelectionChanged, new Thickness(0, 0, 1, 0))));
             dimmingLayout.Children.Add(CreateCaptionLabel(AppResources.DIM_TO_OFF_CONTROL_VOLTAGE, new Thickness(0, 20, 0, 0)));
             dimmingLayout.Children.Add(CreateVoltageGrid(
@@ -449,7 +449,7 @@ namespace ObriVan.View
             }
         }
 
-        private void MinDimControlVoltaged(object sender, ValueChangedEventArgs e)
+        private void MinDimControlVoltageValueChanged(object sender, ValueChangedEventArgs e)
         {
             try
             {
@@ -471,7 +471,7 @@ namespace ObriVan.View
             }
         }
 
-        private void OutputCurrentEntry_Unfocoused(object sender, FocusEventArgs e)
+        private void OutputCurrentEntry_Unfocused(object sender, FocusEventArgs e)
         {
             try
             {

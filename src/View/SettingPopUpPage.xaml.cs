@@ -20,9 +20,7 @@ namespace ObriVan.View
         {
             InitializeComponent();
 
-            var innerViewModel = new SettingsViewModel(new PageService());
-
-            BindingContext = innerViewModel;
+            BindingContext = new SettingsViewModel(new PageService());
 
 
         }
