@@ -275,7 +275,7 @@ namespace ObriVan.ViewModel
         public ICommand btnProgramClicked { get; private set; }
         private readonly IPageNavigationService PageService;
         private readonly IDbHelper DbHelper;
-        internal string LumenCatalogNo;
+        internal string LuminaireCatalogNo;
         /// <summary>
         /// Guard flag: while true, a percentage change keeps DimmingLevelValue as it is instead of
         /// deriving it from the percentage. It is set by the dimming current handler and by
@@ -382,12 +382,12 @@ namespace ObriVan.ViewModel
         /// Handles a pick in the catalog list by index. A nonzero index loads driver data and
         /// enables the inputs. Index 0 clears the fields and disables the inputs.
         /// </summary>
-        public void FnLuminairesCatalogNoSelected(int e)
+        public void FnLuminairesCatalogNoSelected(int selectedIndex)
         {
             try
             {
                 int deltaProgrammableLumens = 0;
-                if (e != 0)
+                if (selectedIndex != 0)
                 {
                     if (ULTCatalogNumber.Count > 0)
                     {
@@ -396,8 +396,8 @@ namespace ObriVan.ViewModel
                         isEnableDimmingPercentage = true;
                         isEnableLumenOutPut = true;
                         IsPopulatingDriverDataFromDb = true;
-                        LumenCatalogNo = ULTCatalogNumber[e];
-                        List<string> lstDriverCat = DbHelper.FnDriverCatalogNo(LumenCatalogNo);
+                        LuminaireCatalogNo = ULTCatalogNumber[selectedIndex];
+                        List<string> lstDriverCat = DbHelper.FnDriverCatalogNo(LuminaireCatalogNo);
                         if (lstDriverCat.Count > 0)
                         {
                             // Only the last driver catalog number returned is kept.
@@ -406,36 +406,32 @@ namespace ObriVan.ViewModel
                                 txtDriverCatalogNumber = items.ToString();
                             }
                         }
-                        List<Model.luminaire_catalog_number_list> lstOutputCurrent = DbHelper.FnLumenOutput(LumenCatalogNo);
-                        if (lstOutputCurrent.Count > 0)
+                        List<Model.luminaire_catalog_number_list> lstLumenOutput = DbHelper.FnLumenOutput(LuminaireCatalogNo);
+                        if (lstLumenOutput.Count > 0)
                         {
-                            foreach (Model.luminaire_catalog_number_list items in lstOutputCurrent)
+                            foreach (Model.luminaire_catalog_number_list row in lstLumenOutput)
                             {
-                                // The names are swapped on purpose: minProgrammable holds the
-                                // maximum and maxProgrammable the minimum. Both branches below
-                                // therefore end with MaxLumenOutput = max and MinLumenOutput =
-                                // min.
-                                double minProgrammable = Convert.ToDouble(items.MaxProgrammableLumens);
-                                double maxProgrammable = Convert.ToDouble(items.MinProgrammableLumens);
-                                if (minProgrammable <= MinLumenOutput)
+                                double maxProgrammable = Convert.ToDouble(row.MaxProgrammableLumens);
+                                double minProgrammable = Convert.ToDouble(row.MinProgrammableLumens);
+                                if (maxProgrammable <= MinLumenOutput)
                                 {
-                                    MinLumenOutput = maxProgrammable;
-                                    MaxLumenOutput = minProgrammable;
+                                    MinLumenOutput = minProgrammable;
+                                    MaxLumenOutput = maxProgrammable;
                                 }
                                 else
                                 {
-                                    MaxLumenOutput = minProgrammable;
-                                    MinLumenOutput = maxProgrammable;
+                                    MaxLumenOutput = maxProgrammable;
+                                    MinLumenOutput = minProgrammable;
                                 }
-                                deltaProgrammableLumens = items.DeltaProgrammableLumens;
+                                deltaProgrammableLumens = row.DeltaProgrammableLumens;
                                 // Starts at the highest lumen output. FnCalculationOfOutputCurrent
                                 // reads OutputCurrentValue, so this must be set before that call.
                                 OutputCurrentValue = MaxLumenOutput;
                                 OutputCurrentListSelectedIndex = MaxLumenOutput.ToString();
-                                FnCalculationOfOutputCurrent(items.I_LED_OfLumens_A, items.I_LED_OfLumens_B, items.I_LED_OfLumens_C, items.I_LED_OfLumens_D);
+                                FnCalculationOfOutputCurrent(row.I_LED_OfLumens_A, row.I_LED_OfLumens_B, row.I_LED_OfLumens_C, row.I_LED_OfLumens_D);
                                 // FnDimmingLevel reads txtDriverOutputCurrent, so it has to run
                                 // after the output current is computed.
-                                FnDimmingLevel(items.LuminaireMinDimLevel, items.LuminaireMinDimLevelExplanationID);
+                                FnDimmingLevel(row.LuminaireMinDimLevel, row.LuminaireMinDimLevelExplanationID);
                                 // Only the first row is used.
                                 break;
                             }
@@ -476,13 +472,13 @@ namespace ObriVan.ViewModel
                 if (!string.IsNullOrEmpty(value))
                 {
                     OutputCurrentValue = Convert.ToDouble(value);
-                    List<Model.luminaire_catalog_number_list> lstOutputCurrent = DbHelper.FnLumenOutput(LumenCatalogNo);
-                    if (lstOutputCurrent.Count > 0)
+                    List<Model.luminaire_catalog_number_list> lstLumenOutput = DbHelper.FnLumenOutput(LuminaireCatalogNo);
+                    if (lstLumenOutput.Count > 0)
                     {
-                        Model.luminaire_catalog_number_list list = lstOutputCurrent.Select(x => x).FirstOrDefault();
+                        Model.luminaire_catalog_number_list firstRow = lstLumenOutput.FirstOrDefault();
                         // Only the first row's coefficients are used, the same row
                         // FnLuminairesCatalogNoSelected used.
-                        FnCalculationOfOutputCurrent(list.I_LED_OfLumens_A, list.I_LED_OfLumens_B, list.I_LED_OfLumens_C, list.I_LED_OfLumens_D);
+                        FnCalculationOfOutputCurrent(firstRow.I_LED_OfLumens_A, firstRow.I_LED_OfLumens_B, firstRow.I_LED_OfLumens_C, firstRow.I_LED_OfLumens_D);
 
                         CalculatePercentageRangeForDimmingLevel(MaxI_Out_mA, MaxBinaryValue);
 
@@ -538,7 +534,7 @@ namespace ObriVan.ViewModel
                         // A result up to 5 mA above the largest allowed level is pulled down to
                         // that level instead of being rejected. Example: max 300 and computed 304
                         // gives 300.
-                        if (_dimmingCurrent > maxDimLevelInList && (_dimmingCurrent - maxDimLevelInList) <= 5)
+                        if (_dimmingCurrent > maxDimLevelInList && (_dimmingCurrent - maxDimLevelInList) <= ProjectConstants.DIM_CURRENT_TOLLERANCE)
                         {
                             _dimmingCurrent = maxDimLevelInList;
                         }
@@ -577,7 +573,6 @@ namespace ObriVan.ViewModel
                         txtOutputCurr = Convert.ToDouble(txtDriverOutputCurrent.Trim());
                     }
                     DimmingLevelValue = value;
-                    double dimLevel = Convert.ToDouble(DimmingLevelValue);
                     double curValue = Convert.ToDouble(value);
                     if (curValue < txtOutputCurr)
                     {
@@ -620,8 +615,7 @@ namespace ObriVan.ViewModel
             {
                 double OutputCurrent = 1000 * ((LEDofLumensD * (OutputCurrentValue * OutputCurrentValue * OutputCurrentValue)) + (LEDofLumensC * (OutputCurrentValue * OutputCurrentValue)) + (LEDofLumensB * OutputCurrentValue) + LEDofLumensA);
                 txtDriverOutputCurrent = Math.Round(OutputCurrent).ToString();
-                double translateOutput = Convert.ToDouble(txtDriverOutputCurrent);
-                (Application.Current as App).WriteData.OutputCurrentValue = translateOutput;                
+                (Application.Current as App).WriteData.OutputCurrentValue = Convert.ToDouble(txtDriverOutputCurrent);                
             }
             catch (Exception)
             { }
@@ -660,25 +654,25 @@ namespace ObriVan.ViewModel
                 (Application.Current as App).WriteData.DriverCatId = driver.CatalogID;
                 (Application.Current as App).WriteData.Imax = driver.MaxI_Out_mA;
                 (Application.Current as App).WriteData.MDCProtocol = driver.MDC_Revision;
-                // Configurable item ID 5 supplies MaxBinaryValue, which is cached here for later
+                // The driver trim floor item supplies MaxBinaryValue, which is cached here for later
                 // lumen output changes.
-                Model.configurable_item_per_driver brightLevel = DbHelper.GetItemsConfigurableForDriver(driver.CatalogID).Where(x => x.ConfigurableItemID == 5).FirstOrDefault();
-                MaxBinaryValue = brightLevel.MaxBinaryValue;
+                Model.configurable_item_per_driver trimFloorItem = DbHelper.GetItemsConfigurableForDriver(driver.CatalogID).Where(x => x.ConfigurableItemID == ProjectConstants.DRIVER_TRIM_FLOOR_CONFIGURABLE_ITEM_ID).FirstOrDefault();
+                MaxBinaryValue = trimFloorItem.MaxBinaryValue;
                 MaxI_Out_mA = driver.MaxI_Out_mA;
                 if (LuminaireMinDimLevelExplanationID == 1)
                 {
                     double finalValue = Math.Round((DbHelper.GetDriverList().Where(x => x.CatalogNum.Equals(txtDriverCatalogNumber.Trim())).FirstOrDefault().MaxI_Out_mA * LuminaireMinDimLevel) / 100);
                     
-                    CalculateDimmingLevelRange(driver.DriverFloor, brightLevel.MaxBinaryValue, driver.MaxI_Out_mA);
-                    CalculatePercentageRangeForDimmingLevel(driver.MaxI_Out_mA, brightLevel.MaxBinaryValue);
+                    CalculateDimmingLevelRange(driver.DriverFloor, trimFloorItem.MaxBinaryValue, driver.MaxI_Out_mA);
+                    CalculatePercentageRangeForDimmingLevel(driver.MaxI_Out_mA, trimFloorItem.MaxBinaryValue);
                     DimmingLevelValue = finalValue.ToString();
                 }
                 else if (LuminaireMinDimLevelExplanationID == 2)
                 {
                     double finalValue = Math.Round((Convert.ToDouble(txtDriverOutputCurrent) * LuminaireMinDimLevel) / 100);
                 
-                    CalculateDimmingLevelRange(driver.DriverFloor, brightLevel.MaxBinaryValue, driver.MaxI_Out_mA);
-                    CalculatePercentageRangeForDimmingLevel(driver.MaxI_Out_mA, brightLevel.MaxBinaryValue);
+                    CalculateDimmingLevelRange(driver.DriverFloor, trimFloorItem.MaxBinaryValue, driver.MaxI_Out_mA);
+                    CalculatePercentageRangeForDimmingLevel(driver.MaxI_Out_mA, trimFloorItem.MaxBinaryValue);
                     DimmingLevelValue = finalValue.ToString();
                 }
                 IsPopulatingDriverDataFromDb = false;
@@ -706,7 +700,7 @@ namespace ObriVan.ViewModel
             { }
         }
       
-        private void CalculatePercentageRangeForDimmingLevel(double _Imax, int maxBinaryValue)
+        private void CalculatePercentageRangeForDimmingLevel(double Imax, int maxBinaryValue)
         {
             try
             {
@@ -719,16 +713,16 @@ namespace ObriVan.ViewModel
                 // allows. Example: Imax 1000, code 32768 (about 500 mA), output 700 gives 71. The
                 // value is clamped to 1..99, so the list never reaches 100% and never comes out
                 // empty.
-                double _currentResolution = Math.Round(Math.Round(_Imax * ((double)maxBinaryValue / 65535)) / _outputCurrent * 100);
-                if(_currentResolution > 99)
+                double maxPercentage = Math.Round(Math.Round(Imax * ((double)maxBinaryValue / 65535)) / _outputCurrent * 100);
+                if(maxPercentage > 99)
                 {
-                    _currentResolution = 99;
+                    maxPercentage = 99;
                 }
-                if(_currentResolution <= 0)
+                if(maxPercentage <= 0)
                 {
-                    _currentResolution = 1;
+                    maxPercentage = 1;
                 }
-                for (int i = 1; i <= _currentResolution; i++)
+                for (int i = 1; i <= maxPercentage; i++)
                 {
                     DimmingLevelPercentageItemSource.Add((i).ToString());
                 }

@@ -709,13 +709,13 @@ namespace ObriVan.ViewModel
 
             bool isMdcBuff0 = tagBytes.MdcBuff0 != null;
             var data = (isMdcBuff0 ? tagBytes.MdcBuff0 : tagBytes.TuneData).ToArray();
-            Func<int, int, int> value = (buffAddress, tuneAddress) => BitConverter.ToUInt16(data, isMdcBuff0 ? buffAddress : tuneAddress);
-            FnOutputCurrentChanged(ToCurrent(value(ProjectConstants.MDC_BUFF_0_OUTPUT_CURRENT_ADDRESS_1, ProjectConstants.MDC_TUNE_DATA_OUTPUT_CURRENT_1)).ToString());
-            FnDimmingCurrentChanged(ToCurrent(value(ProjectConstants.MDC_BUFF_0_DIM_CURRENT_ADDRESS_1, ProjectConstants.MDC_TUNE_DATA_DIM_CURRENT_ADDRESS_1)).ToString());
+            Func<int, int, int> readWord = (buffAddress, tuneAddress) => BitConverter.ToUInt16(data, isMdcBuff0 ? buffAddress : tuneAddress);
+            FnOutputCurrentChanged(ToCurrent(readWord(ProjectConstants.MDC_BUFF_0_OUTPUT_CURRENT_ADDRESS_1, ProjectConstants.MDC_TUNE_DATA_OUTPUT_CURRENT_1)).ToString());
+            FnDimmingCurrentChanged(ToCurrent(readWord(ProjectConstants.MDC_BUFF_0_DIM_CURRENT_ADDRESS_1, ProjectConstants.MDC_TUNE_DATA_DIM_CURRENT_ADDRESS_1)).ToString());
             DimmingCurveSelectedItem = GetDimmingCurveName(data[isMdcBuff0 ? ProjectConstants.MDC__BUFF_0_DIMMING_CURVE_ADDRESS_1 : ProjectConstants.MDC__TUNE_DATA_DIMMING_CURVE_ADDRESS_1]);
-            FnFullBrightVoltageChanged(value(ProjectConstants.MDC_BUFF_0_FULL_BRIGHT_CONTROL_VOLTAGE_ADDRESS_1, ProjectConstants.MDC_TUNE_DATA_FULL_BRIGHT_CONTROL_VOLTAGE_ADDRESS_1) / 1000d);
-            FnMinDimControlVoltageChanged(value(ProjectConstants.MDC_BUFF_0_MIN_DIM_CONTROL_VOLTAGE_ADDRESS_1, ProjectConstants.MDC_TUNE_DATA_MIN_DIM_CONTROL_VOLTAGE_ADDRESS_1) / 1000d);
-            FnDimToOffControlVoltageChanged(value(ProjectConstants.MDC_BUFF_0_DIM_OFF_CONTROL_VOLTAGE_ADDRESS_1, ProjectConstants.MDC_TUNE_DATA_DIM_OFF_CONTROL_VOLTAGE_ADDRESS_1) / 1000d);
+            FnFullBrightVoltageChanged(readWord(ProjectConstants.MDC_BUFF_0_FULL_BRIGHT_CONTROL_VOLTAGE_ADDRESS_1, ProjectConstants.MDC_TUNE_DATA_FULL_BRIGHT_CONTROL_VOLTAGE_ADDRESS_1) / 1000d);
+            FnMinDimControlVoltageChanged(readWord(ProjectConstants.MDC_BUFF_0_MIN_DIM_CONTROL_VOLTAGE_ADDRESS_1, ProjectConstants.MDC_TUNE_DATA_MIN_DIM_CONTROL_VOLTAGE_ADDRESS_1) / 1000d);
+            FnDimToOffControlVoltageChanged(readWord(ProjectConstants.MDC_BUFF_0_DIM_OFF_CONTROL_VOLTAGE_ADDRESS_1, ProjectConstants.MDC_TUNE_DATA_DIM_OFF_CONTROL_VOLTAGE_ADDRESS_1) / 1000d);
             return true;
         }
 

@@ -382,10 +382,10 @@ namespace ObriVan.ViewModel
                 // The placeholder sits at index 0, and FnInputVoltageSelectedItem treats index 0
                 // as "no selection". Real voltage ranges therefore start at index 1.
                 DriverInputVoltageQC.Add("[Select a Voltage Range...]");
-                var inputResponse = DbHelper.GetInputVoltage();
-                if (inputResponse != null)
+                var inputVoltages = DbHelper.GetInputVoltage();
+                if (inputVoltages != null)
                 {
-                    foreach (string s in inputResponse)
+                    foreach (string s in inputVoltages)
                     {
                         DriverInputVoltageQC.Add(s);
                     }
@@ -525,31 +525,26 @@ namespace ObriVan.ViewModel
 
                             // Reads settings row 1. If it is missing, no mode runs and DriverList
                             // keeps whatever it held from before.
-                            var SettingsClass = DbHelper.GetSettingsClasses(1).FirstOrDefault();
+                            var settings = DbHelper.GetSettingsClasses(1).FirstOrDefault();
 
-                            List<bllst_catalog_list> AlldriversList = new List<bllst_catalog_list>();
-                            if (SettingsClass != null)
+                            List<bllst_catalog_list> searchList = new List<bllst_catalog_list>();
+                            if (settings != null)
                             {
-                                int driverOptionsOne = SettingsClass.Driver_Options;
-                                switch (driverOptionsOne)
+                                switch (settings.Driver_Options)
                                 {
                                     // Normal driver selection mode
                                     case (int)StaticClass.DriverOptionsModeType.NormalDriverMode:
-                                        // nameof(SettingsClass) here names the local variable, so
-                                        // the string is "SettingsClass". That matches the literal
-                                        // used in GetDriverOptionAccordingToSetting.
                                         if (DbHelper.CheckTableExistsOrNot(nameof(SettingsClass)))
                                         {
                                             // Normal mode searches only drivers whose
                                             // ProductDisplayStatusID is 2.
-                                            int displayStatusID = 2;
                                             var driverList = DbHelper.GetDriverList();
                                             if (driverList.Count > 0)
                                             {
-                                                AlldriversList = driverList.Where(x => x.ProductDisplayStatusID == displayStatusID).ToList();
+                                                searchList = driverList.Where(x => x.ProductDisplayStatusID == (int)StaticClass.ProductDisplayStatusEnum.Nomal_Display).ToList();
                                             }
 
-                                            var driverSearchResult = DbHelper.GetDriverSearchResult(strInputVoltage, dOutputCurrent, dOutputPower, strDimmingDesc, AlldriversList);
+                                            var driverSearchResult = DbHelper.GetDriverSearchResult(strInputVoltage, dOutputCurrent, dOutputPower, strDimmingDesc, searchList);
                                             if (driverSearchResult != null && driverSearchResult.Count > 0)
                                             {
                                                 DriverList.Clear();
@@ -560,13 +555,13 @@ namespace ObriVan.ViewModel
                                                 // With no match, the user is offered a wider search
                                                 // across every driver. Answering no leaves an empty
                                                 // list, and the result page is still shown.
-                                                bool result = await PageService.DisplayAlert(AppResources.ALERT, AppResources.NO_MATCHING_DRIVER_WARNNING, AppResources.YES, AppResources.NO);
-                                                if (result == true)
+                                                bool searchAllDrivers = await PageService.DisplayAlert(AppResources.ALERT, AppResources.NO_MATCHING_DRIVER_WARNNING, AppResources.YES, AppResources.NO);
+                                                if (searchAllDrivers == true)
                                                 {
-                                                    var driverRemainSearchResult = DbHelper.GetDriverSearchResult(strInputVoltage, dOutputCurrent, dOutputPower, strDimmingDesc, DbHelper.GetDriverList());
+                                                    var allDriversSearchResult = DbHelper.GetDriverSearchResult(strInputVoltage, dOutputCurrent, dOutputPower, strDimmingDesc, DbHelper.GetDriverList());
                                                     DriverList.Clear();
-                                                    if (driverRemainSearchResult != null)
-                                                        DriverList.AddRange(driverRemainSearchResult);
+                                                    if (allDriversSearchResult != null)
+                                                        DriverList.AddRange(allDriversSearchResult);
                                                 }
                                                 else DriverList.Clear();
                                             }
@@ -578,15 +573,14 @@ namespace ObriVan.ViewModel
                                     case (int)StaticClass.DriverOptionsModeType.PreferedDriverMode:
                                         if (DbHelper.CheckTableExistsOrNot(nameof(SettingsClass)))
                                         {
-                                            // Preferred mode searches only drivers with DimmerID
-                                            // 1. Unlike the other modes, it offers no wider search
+                                            // Preferred mode searches only the preferred dimmer's
+                                            // drivers. Unlike the other modes, it offers no wider search
                                             // when nothing matches.
-                                            int dimmerId = 1;
                                             var driverList = DbHelper.GetDriverList();
                                             if (driverList.Count > 0)
                                             {
-                                                AlldriversList = driverList.Where(x => x.DimmerID == dimmerId).ToList();
-                                                var driverSearchResult = DbHelper.GetDriverSearchResult(strInputVoltage, dOutputCurrent, dOutputPower, strDimmingDesc, AlldriversList);
+                                                searchList = driverList.Where(x => x.DimmerID == (int)StaticClass.DimmerIdEnum.Preffered).ToList();
+                                                var driverSearchResult = DbHelper.GetDriverSearchResult(strInputVoltage, dOutputCurrent, dOutputPower, strDimmingDesc, searchList);
                                                 if (driverSearchResult != null && driverSearchResult.Count > 0)
                                                 {
                                                     DriverList.Clear();
@@ -604,13 +598,13 @@ namespace ObriVan.ViewModel
                                             // by catalog ID. Each lookup result is added as it is,
                                             // so an ID that is not found could put a null into the
                                             // search input.
-                                            var CustomDriverList = DbHelper.GetCustomDriverList().Where(x => x.CustomDriver_selected == true).ToList();
-                                            foreach (var item in CustomDriverList)
+                                            var selectedCustomDrivers = DbHelper.GetCustomDriverList().Where(x => x.CustomDriver_selected == true).ToList();
+                                            foreach (var item in selectedCustomDrivers)
                                             {
-                                                AlldriversList.Add(DbHelper.GetDriverFromCatalogNumber(item.CatalogID));
+                                                searchList.Add(DbHelper.GetDriverFromCatalogNumber(item.CatalogID));
                                             }
 
-                                            var driverSearchResult = DbHelper.GetDriverSearchResult(strInputVoltage, dOutputCurrent, dOutputPower, strDimmingDesc, AlldriversList);
+                                            var driverSearchResult = DbHelper.GetDriverSearchResult(strInputVoltage, dOutputCurrent, dOutputPower, strDimmingDesc, searchList);
                                             if (driverSearchResult != null && driverSearchResult.Count > 0)
                                             {
                                                 DriverList.Clear();
@@ -618,13 +612,13 @@ namespace ObriVan.ViewModel
                                             }
                                             else
                                             {
-                                                bool result = await PageService.DisplayAlert(AppResources.ALERT, AppResources.NO_MATCHING_DRIVER_WARNNING, AppResources.YES, AppResources.NO);
-                                                if (result == true)
+                                                bool searchAllDrivers = await PageService.DisplayAlert(AppResources.ALERT, AppResources.NO_MATCHING_DRIVER_WARNNING, AppResources.YES, AppResources.NO);
+                                                if (searchAllDrivers == true)
                                                 {
-                                                    var driverRemainSearchResult = DbHelper.GetDriverSearchResult(strInputVoltage, dOutputCurrent, dOutputPower, strDimmingDesc, DbHelper.GetDriverList());
+                                                    var allDriversSearchResult = DbHelper.GetDriverSearchResult(strInputVoltage, dOutputCurrent, dOutputPower, strDimmingDesc, DbHelper.GetDriverList());
                                                     DriverList.Clear();
-                                                    if (driverRemainSearchResult != null)
-                                                        DriverList.AddRange(driverRemainSearchResult);
+                                                    if (allDriversSearchResult != null)
+                                                        DriverList.AddRange(allDriversSearchResult);
                                                 }
                                                 else
                                                     DriverList.Clear();
@@ -711,8 +705,6 @@ namespace ObriVan.ViewModel
                                     var driverList = DbHelper.GetDriverList();
                                     if (driverList.Count > 0)
                                     {
-                                        // Uses the enum value, where FnSearchButtonClicked uses
-                                        // the literal 2.
                                         return driverList.Where(x => x.ProductDisplayStatusID == (int)StaticClass.ProductDisplayStatusEnum.Nomal_Display).ToList();
                                     }
                                     break;
@@ -721,7 +713,7 @@ namespace ObriVan.ViewModel
                                     var driverListPreferedDriver = DbHelper.GetDriverList();
                                     if (driverListPreferedDriver.Count > 0)
                                     {
-                                        return driverListPreferedDriver.Where(x => x.DimmerID == (int)StaticClass.DimmerIdEnum.Preffered).ToList().ToList();
+                                        return driverListPreferedDriver.Where(x => x.DimmerID == (int)StaticClass.DimmerIdEnum.Preffered).ToList();
                                     }
                                     break;
                                 // Both branches return null, so custom mode never gives a list

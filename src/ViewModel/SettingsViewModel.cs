@@ -22,7 +22,7 @@ namespace ObriVan.ViewModel
             this.PageService = _PageService;
             this.ClickDriverList = new Command(FnDriverList);
             this.ClickProgrammingOption = new Command(FnProgrammingOptions);
-            this.ClickULTField = new Command(FnFnFieldAdjustableLuminaires);
+            this.ClickULTField = new Command(FnFieldAdjustableLuminaires);
             this.ClickHelp = new Command(FnHelpOptions);
         }
 
@@ -36,7 +36,7 @@ namespace ObriVan.ViewModel
             await PageService.PushAsync(new DriverListPage());
         }
 
-        internal async void FnFnFieldAdjustableLuminaires()
+        internal async void FnFieldAdjustableLuminaires()
         {
             await PageService.RgPopAsync();
             await PageService.PushAsync(new FieldAdjustableLuminairesPage());
