@@ -8,7 +8,7 @@ namespace ObriVan.Interfaces {
     public interface IDbHelper {
         bllst_catalog_list GetDriverDetailsByDriverName(string driverName);
 
-        bllst_catalog_list GetDriverFromCatalogNumber(int catNo);
+        bllst_catalog_list GetDriverFromCatalogNumber(int catalogId);
 
         List<string> GetInputVoltage();
 
@@ -16,29 +16,29 @@ namespace ObriVan.Interfaces {
 
         List<bllst_catalog_list> GetDriverSearchResult(string driverInputVoltage, double outputCurrent, double outputPower, string dimmingControl);
 
-        List<driver_can> Getdrivercan(int Id);
+        List<driver_can> Getdrivercan(int driverCanId);
 
-        List<dimmer> GetDimmerValue(int Id);
+        List<dimmer> GetDimmerValue(int dimmerId);
 
-        List<configurable_item_per_driver> GetItemsConfigurableForDriver(int catNo);
+        List<configurable_item_per_driver> GetItemsConfigurableForDriver(int catalogId);
 
         List<bllst_catalog_list> GetDriverList();
 
-        bool FnSaveSettingOptions(int Driver_options, string strOption);
+        bool FnSaveSettingOptions(int driverOptions, string optionName);
 
         List<SettingsClass> GetSettingOptionsList();
 
-        bool FnSaveCustomDriverList(bllst_catalog_list objCustomDriverListTable, bool isToggle);
+        bool FnSaveCustomDriverList(bllst_catalog_list driver, bool isToggle);
 
         List<CustomDriverListTable> GetCustomDriverList();
 
         bool FnResetCustomDriverTable();
 
-        List<SettingsClass> GetSettingsClasses(int option);
+        List<SettingsClass> GetSettingsClasses(int settingId);
 
         bool CheckTableExistsOrNot(string strTableName);
 
-        double GetClosestMaxVoltage(double MaxV_Out);
+        double GetClosestMaxVoltage(double maxVoltage);
 
         Dictionary<int, string> GetInterfaceIds();
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ObriVan.Constants;
 using ObriVan.Model;
 using Xamarin.Forms;
 
@@ -12,7 +13,7 @@ namespace ObriVan.Services
         /// Loads the whole catalog table and filters it in memory. Returns null both when the id is
         /// not found and on any database error.
         /// </summary>
-        public bllst_catalog_list GetDriverFromCatalogNumber(int catNo)
+        public bllst_catalog_list GetDriverFromCatalogNumber(int catalogId)
         {
             try
             {
@@ -21,7 +22,7 @@ namespace ObriVan.Services
                     var objCatalog = con.Table<bllst_catalog_list>().ToList();
                     if (objCatalog != null)
                     {
-                        return objCatalog.Where(x => x.CatalogID == catNo).FirstOrDefault();
+                        return objCatalog.Where(x => x.CatalogID == catalogId).FirstOrDefault();
                     }
                     else
                     {
@@ -46,13 +47,13 @@ namespace ObriVan.Services
                     // Single-line entries (LowLine equal to HighLine) are listed by their one
                     // value, and ranges as "low-high". The search methods rely on this format when
                     // they split on '-'.
-                    var drivercanTable = con.Table<input_voltage>().OrderBy(x => x.LowLine).Where(x => x.LowLine == x.HighLine).Select(x => x.HighLine).ToList();
-                    var dimmercanTable = con.Table<input_voltage>().OrderBy(x => x.LowLine).Where(x => x.LowLine != x.HighLine).Select(x => x.LowLine + "-" + x.HighLine).ToList();
-                    dimmercanTable.AddRange(drivercanTable.ConvertAll(x => x.ToString()));
+                    var singleLineVoltages = con.Table<input_voltage>().OrderBy(x => x.LowLine).Where(x => x.LowLine == x.HighLine).Select(x => x.HighLine).ToList();
+                    var voltageRanges = con.Table<input_voltage>().OrderBy(x => x.LowLine).Where(x => x.LowLine != x.HighLine).Select(x => x.LowLine + "-" + x.HighLine).ToList();
+                    voltageRanges.AddRange(singleLineVoltages.ConvertAll(x => x.ToString()));
                     // The merged list is sorted as plain strings, not numerically. For example,
                     // "120", "120-277" and "277" sort in that order because '-' and digits compare
                     // by character.
-                    return dimmercanTable.OrderBy(x => x).ToList();
+                    return voltageRanges.OrderBy(x => x).ToList();
                 }
             }
             catch (Exception)
@@ -92,10 +93,10 @@ namespace ObriVan.Services
         {
             try
             {
-                var inputVoltage = 0;
-                var dimmingcontrol = "";
-                String strValue1 = "";
-                String strValue2 = "";
+                var inputVoltageId = 0;
+                var dimmerId = "";
+                String lowLine = "";
+                String highLine = "";
                 var objCatalog = new List<bllst_catalog_list>();
                 using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
@@ -104,35 +105,35 @@ namespace ObriVan.Services
                         // Splitting on '-' gives one part for a single voltage such as "277", or
                         // two parts for a range such as "120-277". The range parts are matched to
                         // LowLine and HighLine exactly as strings.
-                        string[] MyArray = driverInputVoltage.Split('-');
-                        if (MyArray.Count() == 1)
+                        string[] voltageParts = driverInputVoltage.Split('-');
+                        if (voltageParts.Count() == 1)
                         {
-                            strValue1 = MyArray[0];
+                            lowLine = voltageParts[0];
 
                             // Lone line voltages map to fixed input voltage ids: 120 and 277 share
                             // id 1, and 347 and 480 share id 2. These ids are compared directly
                             // with the catalog's InputVoltageID.
-                            if (strValue1 == "120")
-                                inputVoltage = 1;
-                            else if (strValue1 == "277")
-                                inputVoltage = 1;
-                            else if (strValue1 == "347")
-                                inputVoltage = 2;
-                            else if (strValue1 == "480")
-                                inputVoltage = 2;
+                            if (lowLine == "120")
+                                inputVoltageId = 1;
+                            else if (lowLine == "277")
+                                inputVoltageId = 1;
+                            else if (lowLine == "347")
+                                inputVoltageId = 2;
+                            else if (lowLine == "480")
+                                inputVoltageId = 2;
                         }
                         else
                         {
-                            strValue1 = MyArray[0];
-                            strValue2 = MyArray[1];
+                            lowLine = voltageParts[0];
+                            highLine = voltageParts[1];
 
-                            var objInputvoltage = con.Table<input_voltage>().Where(x => x.LowLine.Equals(strValue1) && x.HighLine.Equals(strValue2)).ToList();
+                            var objInputvoltage = con.Table<input_voltage>().Where(x => x.LowLine.Equals(lowLine) && x.HighLine.Equals(highLine)).ToList();
 
                             if (objInputvoltage.Count != 0)
                             {
                                 foreach (var value in objInputvoltage)
                                 {
-                                    inputVoltage = value.InputVoltageID;
+                                    inputVoltageId = value.InputVoltageID;
                                 }
                             }
                         }
@@ -145,7 +146,7 @@ namespace ObriVan.Services
                         {
                             foreach (var item in objDimmer)
                             {
-                                dimmingcontrol = item.DimmerID.ToString();
+                                dimmerId = item.DimmerID.ToString();
                             }
                         }
                     }
@@ -156,45 +157,37 @@ namespace ObriVan.Services
                     if (outputCurrent >= 0 && string.IsNullOrEmpty(driverInputVoltage) && outputPower == 0 && string.IsNullOrEmpty(dimmingControl))
                     {
                         // Results are sorted by maximum current, then minimum output voltage, then
-                        // catalog number, so the smallest driver that fits comes first. Only rows
-                        // with DimmerID 1 are kept.
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.DimmerID == 1).ToList();
-                        objCatalog = catalogTable;
+                        // catalog number, so the smallest driver that fits comes first. Only the
+                        // preferred dimmer's rows are kept.
+                        objCatalog = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.DimmerID == (int)StaticClass.DimmerIdEnum.Preffered).ToList();
                     }
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && outputPower == 0 && string.IsNullOrEmpty(dimmingControl))
                     {
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.MaxI_Out_mA >= outputCurrent && x.DimmerID == 1).ToList();
-                        objCatalog = catalogTable;
+                        objCatalog = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltageId) && x.MaxI_Out_mA >= outputCurrent && x.DimmerID == (int)StaticClass.DimmerIdEnum.Preffered).ToList();
                     }
                     else if (outputCurrent >= 0 && outputPower != 0 && string.IsNullOrEmpty(driverInputVoltage) && string.IsNullOrEmpty(dimmingControl))
                     {
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower && x.DimmerID == 1).ToList();
-                        objCatalog = catalogTable;
+                        objCatalog = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower && x.DimmerID == (int)StaticClass.DimmerIdEnum.Preffered).ToList();
                     }
                     else if (outputCurrent >= 0 && !string.IsNullOrEmpty(dimmingControl) && string.IsNullOrEmpty(driverInputVoltage) && outputPower == 0)
                     {
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.DimmerID.Equals(dimmingcontrol)).ToList();
-                        objCatalog = catalogTable;
+                        objCatalog = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.DimmerID.Equals(dimmerId)).ToList();
                     }
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && outputPower != 0 && string.IsNullOrEmpty(dimmingControl))
                     {
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower && x.DimmerID == 1).ToList();
-                        objCatalog = catalogTable;
+                        objCatalog = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltageId) && x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower && x.DimmerID == (int)StaticClass.DimmerIdEnum.Preffered).ToList();
                     }
                     else if (outputCurrent >= 0 && outputPower != 0 && !string.IsNullOrEmpty(dimmingControl) && string.IsNullOrEmpty(driverInputVoltage))
                     {
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower && x.DimmerID.Equals(dimmingcontrol)).ToList();
-                        objCatalog = catalogTable;
+                        objCatalog = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower && x.DimmerID.Equals(dimmerId)).ToList();
                     }
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && !string.IsNullOrEmpty(dimmingControl) && outputPower == 0)
                     {
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID.Equals(dimmingcontrol) && x.MaxI_Out_mA >= outputCurrent).ToList();
-                        objCatalog = catalogTable;
+                        objCatalog = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltageId) && x.DimmerID.Equals(dimmerId) && x.MaxI_Out_mA >= outputCurrent).ToList();
                     }
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && outputPower != 0 && !string.IsNullOrEmpty(dimmingControl))
                     {
-                        var catalogTable = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID.Equals(dimmingcontrol) && x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower).ToList();
-                        objCatalog = catalogTable;
+                        objCatalog = con.Table<bllst_catalog_list>().OrderBy(x => x.MaxI_Out_mA).ThenBy(x => x.MinV_Out).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltageId) && x.DimmerID.Equals(dimmerId) && x.MaxI_Out_mA >= outputCurrent && x.MaxW_Out >= outputPower).ToList();
                     }
                     return objCatalog;
                 }
@@ -216,10 +209,10 @@ namespace ObriVan.Services
         {
             try
             {
-                var inputVoltage = 0;
-                var dimmingcontrolId = 0;
-                String strValue1 = "";
-                String strValue2 = "";
+                var inputVoltageId = 0;
+                var dimmerId = 0;
+                String lowLine = "";
+                String highLine = "";
                 var objCatalog = new List<bllst_catalog_list>();
                 using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
@@ -228,35 +221,35 @@ namespace ObriVan.Services
                     // unrecognised lone value leaves the id at 0.
                     if (!string.IsNullOrEmpty(driverInputVoltage))
                     {
-                        string[] MyArray = driverInputVoltage.Split('-');
-                        if (MyArray.Count() == 1)
+                        string[] voltageParts = driverInputVoltage.Split('-');
+                        if (voltageParts.Count() == 1)
                         {
-                            strValue1 = MyArray[0];
+                            lowLine = voltageParts[0];
 
-                            if (strValue1 == "120")
-                                inputVoltage = 1;
-                            else if (strValue1 == "277")
-                                inputVoltage = 1;
-                            else if (strValue1 == "347")
-                                inputVoltage = 2;
-                            else if (strValue1 == "480")
-                                inputVoltage = 2;
+                            if (lowLine == "120")
+                                inputVoltageId = 1;
+                            else if (lowLine == "277")
+                                inputVoltageId = 1;
+                            else if (lowLine == "347")
+                                inputVoltageId = 2;
+                            else if (lowLine == "480")
+                                inputVoltageId = 2;
                         }
                         else
                         {
-                            strValue1 = MyArray[0];
-                            strValue2 = MyArray[1];
+                            lowLine = voltageParts[0];
+                            highLine = voltageParts[1];
 
                             // If several rows match the pair, the last one's id wins. If none
                             // match, the id stays 0 and no catalog row with a real id will match
                             // it.
-                            var objInputvoltage = con.Table<input_voltage>().Where(x => x.LowLine.Equals(strValue1) && x.HighLine.Equals(strValue2)).ToList();
+                            var objInputvoltage = con.Table<input_voltage>().Where(x => x.LowLine.Equals(lowLine) && x.HighLine.Equals(highLine)).ToList();
 
                             if (objInputvoltage.Count != 0)
                             {
                                 foreach (var value in objInputvoltage)
                                 {
-                                    inputVoltage = value.InputVoltageID;
+                                    inputVoltageId = value.InputVoltageID;
                                 }
                             }
                         }
@@ -271,7 +264,7 @@ namespace ObriVan.Services
                         {
                             foreach (var item in objDimmer)
                             {
-                                dimmingcontrolId = item.DimmerID;
+                                dimmerId = item.DimmerID;
                             }
                         }
                     }
@@ -279,21 +272,21 @@ namespace ObriVan.Services
                     // sorts by maximum watts first. Each branch also requires the requested
                     // current to lie between the driver's programmable minimum and its maximum.
                     if (outputCurrent >= 0 && string.IsNullOrEmpty(driverInputVoltage) && outputPower == 0 && string.IsNullOrEmpty(dimmingControl))
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.DimmerID == 1).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.DimmerID == (int)StaticClass.DimmerIdEnum.Preffered).ToList();
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && outputPower == 0 && string.IsNullOrEmpty(dimmingControl))
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.DimmerID == 1).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltageId) && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.DimmerID == (int)StaticClass.DimmerIdEnum.Preffered).ToList();
                     else if (outputCurrent >= 0 && outputPower != 0 && string.IsNullOrEmpty(driverInputVoltage) && string.IsNullOrEmpty(dimmingControl))
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower && x.DimmerID == 1).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower && x.DimmerID == (int)StaticClass.DimmerIdEnum.Preffered).ToList();
                     else if (outputCurrent >= 0 && !string.IsNullOrEmpty(dimmingControl) && string.IsNullOrEmpty(driverInputVoltage) && outputPower == 0)
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.DimmerID == dimmingcontrolId).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.DimmerID == dimmerId).ToList();
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && outputPower != 0 && string.IsNullOrEmpty(dimmingControl))
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower && x.DimmerID == 1).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltageId) && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower && x.DimmerID == (int)StaticClass.DimmerIdEnum.Preffered).ToList();
                     else if (outputCurrent >= 0 && outputPower != 0 && !string.IsNullOrEmpty(dimmingControl) && string.IsNullOrEmpty(driverInputVoltage))
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower && x.DimmerID == dimmingcontrolId).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower && x.DimmerID == dimmerId).ToList();
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && !string.IsNullOrEmpty(dimmingControl) && outputPower == 0)
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID == dimmingcontrolId && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA)).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltageId) && x.DimmerID == dimmerId && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA)).ToList();
                     else if (!string.IsNullOrEmpty(driverInputVoltage) && outputCurrent >= 0 && outputPower != 0 && !string.IsNullOrEmpty(dimmingControl))
-                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltage) && x.DimmerID == dimmingcontrolId && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower).ToList();
+                        objCatalog = searchList.OrderBy(x => x.MaxW_Out).ThenBy(x => x.MaxI_Out_mA).ThenBy(x => x.CatalogNum).Where(x => x.InputVoltageID.Equals(inputVoltageId) && x.DimmerID == dimmerId && x.MaxI_Out_mA >= outputCurrent && outputCurrent >= this.GetMinimumValueOfOutputCurrent(x.CatalogID, x.MaxI_Out_mA) && x.MaxW_Out >= outputPower).ToList();
                     return objCatalog;
                 }
             }
@@ -311,14 +304,14 @@ namespace ObriVan.Services
         {
             // Opens a separate database connection for every driver checked, so filtering a long
             // search list costs one query per candidate.
-            var configurableItemPerDriver = this.GetItemsConfigurableForDriver(catId).Where(x => x.ConfigurableItemID == 4).FirstOrDefault();
-            if (configurableItemPerDriver != null)
+            var trimItem = this.GetItemsConfigurableForDriver(catId).Where(x => x.ConfigurableItemID == ProjectConstants.DRIVER_TRIM_CONFIGURABLE_ITEM_ID).FirstOrDefault();
+            if (trimItem != null)
             {
                 // Scales the driver's maximum current by the stored minimum as a fraction of
                 // 65535, the 16-bit full scale. For example, 700 mA with MinBinaryValue 13107
-                // gives 700 * 0.2 = 140 mA. Drivers without configurable item 4 get a minimum of
+                // gives 700 * 0.2 = 140 mA. Drivers without the driver trim item get a minimum of
                 // 0, so no requested current is ever below their floor.
-                return Math.Round(maxCurrent * (configurableItemPerDriver.MinBinaryValue / 65535d));
+                return Math.Round(maxCurrent * (trimItem.MinBinaryValue / 65535d));
             }
             else
             {
@@ -332,14 +325,13 @@ namespace ObriVan.Services
         /// Returns every driver_can row with this id, which is an empty list if none match and null
         /// on error.
         /// </summary>
-        public List<driver_can> Getdrivercan(int Id)
+        public List<driver_can> Getdrivercan(int driverCanId)
         {
             try
             {
                 using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
-                    var objdriver = con.Table<driver_can>().Where(x => x.DriverCanID.Equals(Id)).ToList();
-                    return objdriver;
+                    return con.Table<driver_can>().Where(x => x.DriverCanID.Equals(driverCanId)).ToList();
                 }
             }
             catch (Exception)
@@ -352,14 +344,13 @@ namespace ObriVan.Services
 
         #region Get Dimm Value
 
-        public List<dimmer> GetDimmerValue(int Id)
+        public List<dimmer> GetDimmerValue(int dimmerId)
         {
             try
             {
                 using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
-                    var objdispImage = con.Table<dimmer>().Where(x => x.DimmerID.Equals(Id)).ToList();
-                    return objdispImage;
+                    return con.Table<dimmer>().Where(x => x.DimmerID.Equals(dimmerId)).ToList();
                 }
             }
             catch (Exception)
@@ -376,14 +367,13 @@ namespace ObriVan.Services
         /// Returns all configurable items for the catalog id, or null if the database cannot be
         /// read.
         /// </summary>
-        public List<configurable_item_per_driver> GetItemsConfigurableForDriver(int catNo)
+        public List<configurable_item_per_driver> GetItemsConfigurableForDriver(int catalogId)
         {
             try
             {
                 using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
-                    var objParam = con.Table<configurable_item_per_driver>().Where(x => x.CatalogID.Equals(catNo)).ToList();
-                    return objParam;
+                    return con.Table<configurable_item_per_driver>().Where(x => x.CatalogID.Equals(catalogId)).ToList();
                 }
             }
             catch (Exception)
@@ -400,12 +390,11 @@ namespace ObriVan.Services
         {
             try
             {
-                using (var comManager = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
+                using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
                     // A ProductDisplayStatusID of 0 hides a driver. The custom driver list sets
                     // status 2 to show a driver that is otherwise hidden.
-                    var listElements = comManager.Table<bllst_catalog_list>().Where(x => x.ProductDisplayStatusID != 0).OrderBy(x => x.MaxW_Out).ToList();
-                    return listElements;
+                    return con.Table<bllst_catalog_list>().Where(x => x.ProductDisplayStatusID != 0).OrderBy(x => x.MaxW_Out).ToList();
                 }
             }
             catch
@@ -421,10 +410,9 @@ namespace ObriVan.Services
         {
             try
             {
-                using (var comManager = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
+                using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
-                    var listElements = comManager.Table<SettingsClass>().Select(x => x).ToList();
-                    return listElements;
+                    return con.Table<SettingsClass>().Select(x => x).ToList();
                 }
             }
             catch
@@ -440,46 +428,46 @@ namespace ObriVan.Services
         /// Returns true once the write completes, and false on any exception, so callers can only
         /// tell success from failure.
         /// </summary>
-        public bool FnSaveSettingOptions(int Driver_options, string strOption)
+        public bool FnSaveSettingOptions(int driverOptions, string optionName)
         {
             try
             {
                 using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
-                    var newLoadtable = new SettingsClass();
+                    var newSetting = new SettingsClass();
                     con.CreateTable<SettingsClass>();
                     // The table is created if missing before it is read. A row that is missing is
                     // inserted under its own id, so an option saved first still lands in its row.
-                    var objLoadTable = con.Table<SettingsClass>().Select(x => x).FirstOrDefault();
-                    if (objLoadTable == null)
+                    var firstSetting = con.Table<SettingsClass>().Select(x => x).FirstOrDefault();
+                    if (firstSetting == null)
                     {
-                        newLoadtable.Id = strOption == "DriverList" ? 1 : 2;
-                        newLoadtable.Driver_Options = Driver_options;
-                        newLoadtable.Option_Name = strOption;
-                        con.InsertOrReplace(newLoadtable);
+                        newSetting.Id = optionName == ProjectConstants.strDriverList ? 1 : 2;
+                        newSetting.Driver_Options = driverOptions;
+                        newSetting.Option_Name = optionName;
+                        con.InsertOrReplace(newSetting);
                     }
                     else
                     {
                         // "DriverList" settings live in the row with Id 1, and every other option
                         // in the row with Id 2. When that row is missing, it is inserted.
-                        if (strOption == "DriverList")
+                        if (optionName == ProjectConstants.strDriverList)
                         {
                             var list = con.Table<SettingsClass>().Where(x => x.Id == 1).ToList();
                             if (list.Count > 0)
                             {
                                 foreach (var item in list)
                                 {
-                                    item.Driver_Options = Driver_options;
+                                    item.Driver_Options = driverOptions;
 
                                     con.Update(item);
                                 }
                             }
                             else
                             {
-                                newLoadtable.Id = 1;
-                                newLoadtable.Driver_Options = Driver_options;
-                                newLoadtable.Option_Name = strOption;
-                                con.InsertOrReplace(newLoadtable);
+                                newSetting.Id = 1;
+                                newSetting.Driver_Options = driverOptions;
+                                newSetting.Option_Name = optionName;
+                                con.InsertOrReplace(newSetting);
                             }
                         }
                         else
@@ -489,17 +477,17 @@ namespace ObriVan.Services
                             {
                                 foreach (var item in list)
                                 {
-                                    item.Driver_Options = Driver_options;
+                                    item.Driver_Options = driverOptions;
 
                                     con.Update(item);
                                 }
                             }
                             else
                             {
-                                newLoadtable.Id = 2;
-                                newLoadtable.Driver_Options = Driver_options;
-                                newLoadtable.Option_Name = strOption;
-                                con.InsertOrReplace(newLoadtable);
+                                newSetting.Id = 2;
+                                newSetting.Driver_Options = driverOptions;
+                                newSetting.Option_Name = optionName;
+                                con.InsertOrReplace(newSetting);
                             }
                         }
                     }
@@ -518,34 +506,34 @@ namespace ObriVan.Services
         /// <summary>
         /// Save Or delete custom driver list
         /// </summary>
-        /// <param name="objCustomDriverListTable"></param>
+        /// <param name="driver"></param>
         /// <param name="isToggle"></param>
         /// <returns></returns>
-        public bool FnSaveCustomDriverList(bllst_catalog_list objCustomDriverListTable, bool isToggle)
+        public bool FnSaveCustomDriverList(bllst_catalog_list driver, bool isToggle)
         {
             try
             {
                 using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
                     // A null driver writes nothing but still returns true.
-                    if (objCustomDriverListTable != null)
+                    if (driver != null)
                     {
-                        var newLoadtable = new CustomDriverListTable();
+                        var newEntry = new CustomDriverListTable();
                         con.CreateTable<CustomDriverListTable>();
                         // An empty table always takes an insert. Otherwise the driver is looked up
                         // by CatalogID, and it is updated if present and inserted if not.
-                        var objLoadTable = con.Table<CustomDriverListTable>().Select(x => x).FirstOrDefault();
-                        if (objLoadTable == null)
+                        var firstEntry = con.Table<CustomDriverListTable>().Select(x => x).FirstOrDefault();
+                        if (firstEntry == null)
                         {
-                            newLoadtable.CatalogID = objCustomDriverListTable.CatalogID;
-                            newLoadtable.CatalogNum = objCustomDriverListTable.CatalogNum;
-                            newLoadtable.ProductDisplayStatusID = isToggle && objCustomDriverListTable.ProductDisplayStatusID == 0 ? 2 : objCustomDriverListTable.ProductDisplayStatusID;
-                            newLoadtable.CustomDriver_selected = isToggle ? true : false;
-                            con.Insert(newLoadtable);
+                            newEntry.CatalogID = driver.CatalogID;
+                            newEntry.CatalogNum = driver.CatalogNum;
+                            newEntry.ProductDisplayStatusID = isToggle && driver.ProductDisplayStatusID == 0 ? 2 : driver.ProductDisplayStatusID;
+                            newEntry.CustomDriver_selected = isToggle;
+                            con.Insert(newEntry);
                         }
                         else
                         {
-                            var list = con.Table<CustomDriverListTable>().Where(x => x.CatalogID == objCustomDriverListTable.CatalogID).ToList();
+                            var list = con.Table<CustomDriverListTable>().Where(x => x.CatalogID == driver.CatalogID).ToList();
                             if (list.Count > 0)
                             {
                                 foreach (var item in list)
@@ -575,11 +563,11 @@ namespace ObriVan.Services
                             }
                             else
                             {
-                                newLoadtable.CatalogID = objCustomDriverListTable.CatalogID;
-                                newLoadtable.CatalogNum = objCustomDriverListTable.CatalogNum;
-                                newLoadtable.ProductDisplayStatusID = isToggle && objCustomDriverListTable.ProductDisplayStatusID == 0 ? 2 : objCustomDriverListTable.ProductDisplayStatusID;
-                                newLoadtable.CustomDriver_selected = isToggle ? true : false;
-                                con.Insert(newLoadtable);
+                                newEntry.CatalogID = driver.CatalogID;
+                                newEntry.CatalogNum = driver.CatalogNum;
+                                newEntry.ProductDisplayStatusID = isToggle && driver.ProductDisplayStatusID == 0 ? 2 : driver.ProductDisplayStatusID;
+                                newEntry.CustomDriver_selected = isToggle;
+                                con.Insert(newEntry);
                             }
                         }
                     }
@@ -602,10 +590,9 @@ namespace ObriVan.Services
         {
             try
             {
-                using (var comManager = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
+                using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
-                    var objList = comManager.Table<CustomDriverListTable>().Select(x => x).ToList();
-                    return objList;
+                    return con.Table<CustomDriverListTable>().Select(x => x).ToList();
                 }
             }
             catch (Exception ex)
@@ -652,16 +639,15 @@ namespace ObriVan.Services
         /// GetSettingOptions
         /// </summary>
         /// <returns></returns>
-        public List<SettingsClass> GetSettingsClasses(int option)
+        public List<SettingsClass> GetSettingsClasses(int settingId)
         {
             try
             {
-                using (var comManager = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
+                using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
                     // Settings rows are read by Id, where 1 holds the driver list option and 2 the
                     // other option, as written by FnSaveSettingOptions.
-                    var objList = comManager.Table<SettingsClass>().Where(x => x.Id == option).ToList();
-                    return objList;
+                    return con.Table<SettingsClass>().Where(x => x.Id == settingId).ToList();
                 }
             }
             catch (Exception ex)
@@ -681,8 +667,8 @@ namespace ObriVan.Services
             {
                 using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
-                    var objTable = con.GetTableInfo(strTableName);
-                    if (objTable.Count > 0)
+                    var columns = con.GetTableInfo(strTableName);
+                    if (columns.Count > 0)
                         return true;
                     else
                         return false;
@@ -700,28 +686,28 @@ namespace ObriVan.Services
         /// Returns the MaxV_Out value nearest the one given. If two values are equally near, the
         /// first row returned wins. Returns 0 when the table is empty or the query fails.
         /// </summary>
-        public double GetClosestMaxVoltage(double MaxV_Out)
+        public double GetClosestMaxVoltage(double maxVoltage)
         {
-            double CatalogNumber = 0;
+            double closestMaxVoltage = 0;
             try
             {
                 using (var con = new SQLite.SQLiteConnection((Application.Current as App).DBPath, true))
                 {
                     // The same value is bound to both placeholders, once for each row's distance
                     // and once for the smallest distance in the table.
-                    var catalog = con.Query<bllst_catalog_list>("SELECT MaxV_Out FROM bllst_catalog_list WHERE abs(MaxV_Out - ?) = (SELECT min(abs(MaxV_Out - ?)) FROM bllst_catalog_list)", MaxV_Out, MaxV_Out);
+                    var catalog = con.Query<bllst_catalog_list>("SELECT MaxV_Out FROM bllst_catalog_list WHERE abs(MaxV_Out - ?) = (SELECT min(abs(MaxV_Out - ?)) FROM bllst_catalog_list)", maxVoltage, maxVoltage);
                     foreach (var item in catalog)
                     {
-                        CatalogNumber = item.MaxV_Out;
+                        closestMaxVoltage = item.MaxV_Out;
                         break;
                     }
 
-                    return CatalogNumber;
+                    return closestMaxVoltage;
                 }
             }
             catch (Exception ex)
             {
-                return CatalogNumber;
+                return closestMaxVoltage;
             }
         }
         #endregion GetClosestMaxVoltage
@@ -814,7 +800,7 @@ namespace ObriVan.Services
                     // Links a luminaire to its drivers through luminaire_catalog_number_list,
                     // which holds the CatalogID. Luminaire rows without a matching list row or
                     // driver are dropped by the inner joins.
-                    var LuminaireTable = con.Table<luminaire_table>().ToList()
+                    var luminaireDrivers = con.Table<luminaire_table>().ToList()
                         .Select(x => x)
                         .Join(luminaireCatalogNumber,
                         lt => lt.LuminaireCatalogNumberID,
@@ -829,7 +815,7 @@ namespace ObriVan.Services
 
                     // Several lumen entries can share a driver, so catalog numbers are made
                     // distinct.
-                    return LuminaireTable.Select(x => x.CatalogNum).Distinct().ToList();
+                    return luminaireDrivers.Select(x => x.CatalogNum).Distinct().ToList();
                 }
             }
             catch (Exception)
@@ -853,7 +839,7 @@ namespace ObriVan.Services
                     // Uses the same joins as the driver lookup, but returns one row per luminaire
                     // entry and driver pair with that entry's lumen and current settings.
                     // Duplicates are kept.
-                    var LuminaireTable = con.Table<luminaire_table>().ToList()
+                    return con.Table<luminaire_table>().ToList()
                         .Select(x => x)
                         .Join(luminaireCatalogNumber,
                         lt => lt.LuminaireCatalogNumberID,
@@ -865,8 +851,6 @@ namespace ObriVan.Services
                         (c, b) => new { c, b })
                         .Where(lt => lt.c.lt.LuminaireCatalogNumber == strLuminaireNo)
                         .Select(b => new luminaire_catalog_number_list { CatalogID = b.b.CatalogID, MaxProgrammableLumens = b.c.l.MaxProgrammableLumens, MinProgrammableLumens = b.c.l.MinProgrammableLumens, DeltaProgrammableLumens = b.c.l.DeltaProgrammableLumens, I_LED_OfLumens_A = b.c.l.I_LED_OfLumens_A, I_LED_OfLumens_B = b.c.l.I_LED_OfLumens_B, I_LED_OfLumens_C = b.c.l.I_LED_OfLumens_C, I_LED_OfLumens_D = b.c.l.I_LED_OfLumens_D, LuminaireMinDimLevel = b.c.l.LuminaireMinDimLevel, LuminaireMinDimLevelExplanationID = b.c.l.LuminaireMinDimLevelExplanationID }).ToList();
-
-                    return LuminaireTable;
                 }
             }
             catch (Exception)
