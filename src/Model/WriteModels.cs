@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using ObriVan.Constants;
 using ObriVan.Resources;
 
 namespace ObriVan.Model
@@ -54,62 +55,62 @@ namespace ObriVan.Model
         /// </summary>
         public byte[] GetOutputCurrentInBytes()
         {
-            return BitConverter.GetBytes((int)(Convert.ToInt32(OutputCurrentValue / Imax * 65535)));
+            return BitConverter.GetBytes(Convert.ToInt32(OutputCurrentValue / Imax * 65535));
         }
 
         public byte[] GetDimmingCurveInBytes()
         {
             // The bits are written as text with index 0 as the most significant bit, so index 4 is
             // 0x08, 3 is 0x10, 5 is 0x04, 6 is 0x02 and 7 is 0x01.
-            char[] binarChar = { '0','0','0','0','0','0','0','0'};
+            char[] binaryChars = { '0','0','0','0','0','0','0','0'};
             if (AppResources.LINEAR_CURVE.Equals(DimmingCurveSelection))
             {
-                binarChar[4] = '1'; 
+                binaryChars[4] = '1'; 
             }else if (AppResources.SOFT_START_CURVE.Equals(DimmingCurveSelection)){
-                binarChar[3] = '1';
+                binaryChars[3] = '1';
             }
             else if (AppResources.LOG_1_CURVE.Equals(DimmingCurveSelection))
             {
                 // LOG_1 is 0x08 | 0x01 = 9. Each later LOG step adds one to the low three bits, up
                 // to LOG_7 = 15.
-                binarChar[4] = '1';
-                binarChar[7] = '1';
+                binaryChars[4] = '1';
+                binaryChars[7] = '1';
             }
             else if (AppResources.LOG_2_CURVE.Equals(DimmingCurveSelection))
             {
-                binarChar[4] = '1';
-                binarChar[6] = '1';
+                binaryChars[4] = '1';
+                binaryChars[6] = '1';
             }
             else if (AppResources.LOG_3_CURVE.Equals(DimmingCurveSelection))
             {
-                binarChar[4] = '1';
-                binarChar[6] = '1';
-                binarChar[7] = '1';
+                binaryChars[4] = '1';
+                binaryChars[6] = '1';
+                binaryChars[7] = '1';
             }
             else if (AppResources.LOG_4_CURVE.Equals(DimmingCurveSelection))
             {
-                binarChar[4] = '1';
-                binarChar[5] = '1';
+                binaryChars[4] = '1';
+                binaryChars[5] = '1';
             }else if (AppResources.LOG_5_CURVE.Equals(DimmingCurveSelection))
             {
-                binarChar[4] = '1';
-                binarChar[5] = '1';
-                binarChar[7] = '1';
+                binaryChars[4] = '1';
+                binaryChars[5] = '1';
+                binaryChars[7] = '1';
             }else if (AppResources.LOG_6_CURVE.Equals(DimmingCurveSelection))
             {
-                binarChar[4] = '1';
-                binarChar[5] = '1';
-                binarChar[6] = '1';
+                binaryChars[4] = '1';
+                binaryChars[5] = '1';
+                binaryChars[6] = '1';
             }else if (AppResources.LOG_7_CURVE.Equals(DimmingCurveSelection))
             {
-                binarChar[4] = '1';
-                binarChar[5] = '1';
-                binarChar[6] = '1';
-                binarChar[7] = '1';
+                binaryChars[4] = '1';
+                binaryChars[5] = '1';
+                binaryChars[6] = '1';
+                binaryChars[7] = '1';
             }
             // A selection that matches no resource string leaves all bits clear and gives 0. Only
             // byte [0] is used by the packet.
-            return BitConverter.GetBytes(Convert.ToInt32(new string(binarChar)
+            return BitConverter.GetBytes(Convert.ToInt32(new string(binaryChars)
       , 2));
         }
         public byte[] GetFullBrightVoltageInBytes()
@@ -166,24 +167,24 @@ namespace ObriVan.Model
             nfcWriteBuff[2] = 0x00;
             nfcWriteBuff[3] = 0x00;
             // Only the low byte of the curve code fits in slot 6.
-            nfcWriteBuff[6] = GetDimmingCurveInBytes()[0];
+            nfcWriteBuff[ProjectConstants.MDC__BUFF_0_DIMMING_CURVE_ADDRESS_1] = GetDimmingCurveInBytes()[0];
             byte[] outputCurrentVal = GetOutputCurrentInBytes();
             // BitConverter follows platform byte order, so on little-endian hosts the low byte
             // comes first. Bits above 16 are dropped.
-            nfcWriteBuff[8] = outputCurrentVal[0];
-            nfcWriteBuff[9] = outputCurrentVal[1];
+            nfcWriteBuff[ProjectConstants.MDC_BUFF_0_OUTPUT_CURRENT_ADDRESS_1] = outputCurrentVal[0];
+            nfcWriteBuff[ProjectConstants.MDC_BUFF_0_OUTPUT_CURRENT_ADDRESS_2] = outputCurrentVal[1];
             byte[] dimmingLevelcurrent = GetDimmingLevelcurrentInBytes();
-            nfcWriteBuff[10] = dimmingLevelcurrent[0];
-            nfcWriteBuff[11] = dimmingLevelcurrent[1];
+            nfcWriteBuff[ProjectConstants.MDC_BUFF_0_DIM_CURRENT_ADDRESS_1] = dimmingLevelcurrent[0];
+            nfcWriteBuff[ProjectConstants.MDC_BUFF_0_DIM_CURRENT_ADDRESS_2] = dimmingLevelcurrent[1];
             byte[] fullBrightVoltage = GetFullBrightVoltageInBytes();
-            nfcWriteBuff[12] = fullBrightVoltage[0];
-            nfcWriteBuff[13] = fullBrightVoltage[1];
+            nfcWriteBuff[ProjectConstants.MDC_BUFF_0_FULL_BRIGHT_CONTROL_VOLTAGE_ADDRESS_1] = fullBrightVoltage[0];
+            nfcWriteBuff[ProjectConstants.MDC_BUFF_0_FULL_BRIGHT_CONTROL_VOLTAGE_ADDRESS_2] = fullBrightVoltage[1];
             byte[] minDimControlVoltage = GetMinDimControlVoltageInBytes();
-            nfcWriteBuff[14] = minDimControlVoltage[0];
-            nfcWriteBuff[15] = minDimControlVoltage[1];
+            nfcWriteBuff[ProjectConstants.MDC_BUFF_0_MIN_DIM_CONTROL_VOLTAGE_ADDRESS_1] = minDimControlVoltage[0];
+            nfcWriteBuff[ProjectConstants.MDC_BUFF_0_MIN_DIM_CONTROL_VOLTAGE_ADDRESS_2] = minDimControlVoltage[1];
             byte[] dimToOffControlVoltage = GetDimToOffControlVoltageInBytes();
-            nfcWriteBuff[16] = dimToOffControlVoltage[0];
-            nfcWriteBuff[17] = dimToOffControlVoltage[1];
+            nfcWriteBuff[ProjectConstants.MDC_BUFF_0_DIM_OFF_CONTROL_VOLTAGE_ADDRESS_1] = dimToOffControlVoltage[0];
+            nfcWriteBuff[ProjectConstants.MDC_BUFF_0_DIM_OFF_CONTROL_VOLTAGE_ADDRESS_2] = dimToOffControlVoltage[1];
             // Pass-through bytes come from TuneData if it is set, otherwise from MdcBuff0 at the
             // same packet offsets.
             if (TuneData != null)
@@ -251,13 +252,13 @@ namespace ObriVan.Model
             // Only the low two bytes are filled, so the ids are read as unsigned 16-bit values.
             // StaticConfigData needs at least 18 bytes.
             byte[] CatIdBuffer = new byte[4];
-            byte[] DriverIdBuffer = new byte[4];
-            CatIdBuffer[0] = StaticConfigData[12];
-            CatIdBuffer[1] = StaticConfigData[13];
-            DriverIdBuffer[0] = StaticConfigData[16];
-            DriverIdBuffer[1] = StaticConfigData[17];
+            byte[] MdcRevBuffer = new byte[4];
+            CatIdBuffer[0] = StaticConfigData[ProjectConstants.CATALOG_ID_ADDRESS_1];
+            CatIdBuffer[1] = StaticConfigData[ProjectConstants.CATALOG_ID_ADDRESS_2];
+            MdcRevBuffer[0] = StaticConfigData[ProjectConstants.MDC_REV_ADDRESS_1];
+            MdcRevBuffer[1] = StaticConfigData[ProjectConstants.MDC_REV_ADDRESS_2];
             int catId = BitConverter.ToInt32(CatIdBuffer, 0);
-            int driverId = BitConverter.ToInt32(DriverIdBuffer, 0);
+            int mdcRevision = BitConverter.ToInt32(MdcRevBuffer, 0);
             // This check runs before the driver check, so a bad current is reported even when no
             // driver is read.
             if (OutputCurrentValue < MinOutputCurrent || OutputCurrentValue > MaxOutputCurrent)
@@ -266,8 +267,8 @@ namespace ObriVan.Model
                 checkModel.Message = AppResources.VALID_OUTPUT_CURRENT_MSG;
                 return checkModel;
             }
-            // Both ids being zero is taken as no driver having been read.
-            if (driverId == 0 && catId == 0)
+            // A zero MDC revision and catalog id are taken as no driver having been read.
+            if (mdcRevision == 0 && catId == 0)
             {
                 checkModel.IsAllowed = false;
                 checkModel.Message = AppResources.SELECT_DRIVER_MSG;
@@ -302,11 +303,11 @@ namespace ObriVan.Model
                 nfcWriteBuff[3] = 0x00;
 
                 byte[] outputCurrentVal = GetOutputCurrentInBytes();
-                nfcWriteBuff[8] = outputCurrentVal[0];
-                nfcWriteBuff[9] = outputCurrentVal[1];
+                nfcWriteBuff[ProjectConstants.MDC_BUFF_0_OUTPUT_CURRENT_ADDRESS_1] = outputCurrentVal[0];
+                nfcWriteBuff[ProjectConstants.MDC_BUFF_0_OUTPUT_CURRENT_ADDRESS_2] = outputCurrentVal[1];
                 byte[] dimmingLevelcurrent = GetDimmingLevelcurrentInBytes();
-                nfcWriteBuff[10] = dimmingLevelcurrent[0];
-                nfcWriteBuff[11] = dimmingLevelcurrent[1];
+                nfcWriteBuff[ProjectConstants.MDC_BUFF_0_DIM_CURRENT_ADDRESS_1] = dimmingLevelcurrent[0];
+                nfcWriteBuff[ProjectConstants.MDC_BUFF_0_DIM_CURRENT_ADDRESS_2] = dimmingLevelcurrent[1];
                 if (TuneData != null)
                 {
                     nfcWriteBuff[4] = TuneData[0];
@@ -393,15 +394,15 @@ namespace ObriVan.Model
             try
             {
                 byte[] CatIdBuffer = new byte[4];
-                byte[] DriverIdBuffer = new byte[4];
-                CatIdBuffer[0] = StaticConfigData[12];
-                CatIdBuffer[1] = StaticConfigData[13];
-                DriverIdBuffer[0] = StaticConfigData[16];
-                DriverIdBuffer[1] = StaticConfigData[17];
+                byte[] MdcRevBuffer = new byte[4];
+                CatIdBuffer[0] = StaticConfigData[ProjectConstants.CATALOG_ID_ADDRESS_1];
+                CatIdBuffer[1] = StaticConfigData[ProjectConstants.CATALOG_ID_ADDRESS_2];
+                MdcRevBuffer[0] = StaticConfigData[ProjectConstants.MDC_REV_ADDRESS_1];
+                MdcRevBuffer[1] = StaticConfigData[ProjectConstants.MDC_REV_ADDRESS_2];
                 int catId = BitConverter.ToInt32(CatIdBuffer, 0);
-                int driverId = BitConverter.ToInt32(DriverIdBuffer, 0);
+                int mdcRevision = BitConverter.ToInt32(MdcRevBuffer, 0);
 
-                if (driverId == 0 && catId == 0)
+                if (mdcRevision == 0 && catId == 0)
                 {
                     checkModel.IsAllowed = false;
                     checkModel.Message = AppResources.SELECT_DRIVER_MSG;
